@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.IO;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 
 public class PCPackageDownload : MonoBehaviour
 {

@@ -4,7 +4,7 @@ using System.Text;
 using velmetra.Constant;
 using velmetra.Utils;
 using velmetra.vo;
-using velmetra.listJson;
+using LitJson;
 using UnityEngine;
 using System.Text.RegularExpressions;
 using Assets.Scripts.Utils;
