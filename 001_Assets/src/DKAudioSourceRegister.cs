@@ -58,11 +58,7 @@ public class DKAudioSourceRegister : MonoBehaviour {
     {
     }
 
-    /// <summary>
-    /// Unity calls only a method named OnDestroy, so this method runs only when code calls it by
-    /// name.
-    /// </summary>
-    private void OnDestory() {
+    private void OnDestroy() {
         if (AudioSourceID != 0)
         {
             AudioSourceManager.DestoryAudioSource(AudioSourceID);

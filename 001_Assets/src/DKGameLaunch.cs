@@ -52,7 +52,7 @@ public class DKGameLaunch : MonoBehaviour
 		yield return StartCoroutine (CheckNet ());
 
 		//挂载LoadingEventManager类(全局事件管理器)
-		gameObject.AddDKComponent("LoadingEventManager");
+		gameObject.AddDKComponent("ALVITIA.LoadingEventManager");
 		//挂载进度条脚本 
 		if (GameObject.Find ("StartLoadingPanel") != null) {			
 			GameObject.Find ("StartLoadingPanel").AddComponent<LoadingCtrl>();			

@@ -204,9 +204,11 @@ public class DKPlaySound : MonoBehaviour
                 }
             }
         }
+        else
+        {
+            aud = _audioSource.GetComponent<AudioSource>();
+        }
         #endregion
-        // aud is set only on the first call, so later calls reach here with null and do not play
-        // again.
         if (aud != null && aud.gameObject.activeSelf && aud.enabled)
         {
             aud.Play();

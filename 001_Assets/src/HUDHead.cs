@@ -107,6 +107,7 @@ public class HUDHead : MonoBehaviour {
         _headInfo.name.text = _name;
         _headInfo.name.color = _nameColor;
         _headInfo.name.effectColor = _nameEffectColor;
+        _headInfo._lifeBarF.fillAmount = _lifeBarScale;
         // Both the GameObject and the component are switched here. SetNameVisible later toggles
         // only the component.
         _headInfo.name.gameObject.SetActive(_showName);
@@ -165,11 +166,13 @@ public class HUDHead : MonoBehaviour {
     private bool HadShow = false;
     /// <summary>
     /// The name is raised 20 units while the bar is shown and lowered again when it is hidden.
-    /// HadShow keeps repeated calls with the same flag from moving it twice. _headInfo is read here
-    /// before the null check below, so Create must have run before this method is called.
+    /// HadShow keeps repeated calls with the same flag from moving it twice.
     /// </summary>
     public void SetLifeBarVisible(bool flag) {
         _showLifeBar = flag;
+        if (_headInfo == null) {
+            return;
+        }
         Vector3 tmpPos = _headInfo.name.cachedTransform.localPosition;
         if (HadShow == false && flag == true)
         {
@@ -182,9 +185,6 @@ public class HUDHead : MonoBehaviour {
             _headInfo.name.cachedTransform.localPosition = tmpPos;
         }
         HadShow = flag;
-        if (_headInfo == null) {
-            return;
-        }
         _headInfo._lifeBarB.enabled = flag;
         _headInfo._lifeBarF.enabled = flag;
 

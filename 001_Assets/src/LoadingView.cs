@@ -21,7 +21,7 @@ public class LoadingView : MonoBehaviour {
     void Start()
     {
         _process = transform.FindChild("container/process").gameObject;
-        _processValue = _process.transform.localRotation.z;
+        _processValue = _process.transform.localEulerAngles.z;
     }
 
 

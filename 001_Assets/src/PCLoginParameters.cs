@@ -17,7 +17,6 @@ public class PCLoginParameters
     public static void ParseJson(String json)
     {
 
-		json = "{\"username\":\"10000001\",\"time\":\"1452078413\",\"flag\":\"FLAG_PLACEHOLDER\",\"cm\":\"2\",\"server\":\"S900\",\"platform_id\":\"1\",\"device_type\":\"pc\",\"name\":\"testplayer\"}";
 		
 		
         try

@@ -35,13 +35,13 @@ public class StringID : MonoBehaviour
         }
     }
     /// <summary>
-    /// Only this label changes; the stored stringID stays the same, so the equality check compares
-    /// against the ID from the inspector.
+    /// Shows the string of another ID; setting the ID it already shows does nothing.
     /// </summary>
     public void SetStringID(string stringID)
     {
         if (this.stringID != stringID)
         {
+            this.stringID = stringID;
             if (read != null)
             {
                 _label.text = read(stringID);

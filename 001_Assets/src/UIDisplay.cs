@@ -7,22 +7,11 @@ using UnityEngine;
 /// </summary>
 public class UIDisplay : MonoBehaviour
 {
-    protected object mData;
-
-    /// <summary>
-    /// The data of the last Refresh; Hide keeps it.
-    /// </summary>
-    public object Data
-    {
-        get { return mData; }
-    }
-
     /// <summary>
     /// Shows the row with the given data.
     /// </summary>
     public virtual void Refresh(object data)
     {
-        mData = data;
         if (!gameObject.activeSelf)
         {
             gameObject.SetActive(true);

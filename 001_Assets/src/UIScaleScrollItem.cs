@@ -11,7 +11,6 @@ public class UIScaleScrollItem : MonoBehaviour
     protected UIScaleScrollPanel mPanel;
     protected UIScaleScrollPanel.ScaleType mScaleType = UIScaleScrollPanel.ScaleType.Magnify;
     protected int mCellWidth;
-    protected float mScaleFactor = 1f;
     protected float mDeltaScale;
 
     /// <summary>
@@ -29,7 +28,6 @@ public class UIScaleScrollItem : MonoBehaviour
     {
         mScaleType = scaleType;
         mCellWidth = cellWidth;
-        mScaleFactor = scaleFactor;
         mDeltaScale = deltaScale;
     }
 
@@ -79,7 +77,7 @@ public class UIScaleScrollItem : MonoBehaviour
         }
     }
 
-    //NGUI: 按下/松开
+    // NGUI: a press or release on the item.
     protected virtual void OnPress(bool isPressed)
     {
         if (panel != null)
@@ -88,7 +86,7 @@ public class UIScaleScrollItem : MonoBehaviour
         }
     }
 
-    //NGUI: 拖动
+    // NGUI: a drag over the item.
     protected virtual void OnDrag(Vector2 delta)
     {
         if (panel != null)

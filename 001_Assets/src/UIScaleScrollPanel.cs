@@ -64,9 +64,9 @@ public class UIScaleScrollPanel : UnityEngine.MonoBehaviour
                 UnityEngine.Object.Destroy(childrenItem[i].gameObject);
             }
         }
-        // Destroy is deferred to the end of the frame, but the list is emptied now. cellCount is
-        // not reset here and keeps the old count until the next AddContent.
+        // Destroy is deferred to the end of the frame, but the list is emptied now.
         childrenItem.Clear();
+        cellCount = 0;
     }
 
     public virtual void AddContent(UIScaleScrollItem item)

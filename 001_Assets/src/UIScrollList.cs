@@ -46,13 +46,13 @@ public class UIScrollList : UIScrollView
                 }
             }
             // Moves the centre down by half of the rows that are not built, counting rows below
-            // the recycled window (ItemLineCount - (EndIndex - 1)) against rows scrolled off the
-            // top (HeadIndex).
-            Vector3 center = result.center + new Vector3(0f, -(listGrid.ItemLineCount - (listGrid.EndIndex - 1) - listGrid.HeadIndex) * listGrid.cellHeight * 0.5f, 0f);
+            // the recycled window (ItemLineCount - EndIndex) against rows scrolled off the top
+            // (HeadIndex).
+            Vector3 center = result.center + new Vector3(0f, -(listGrid.ItemLineCount - listGrid.EndIndex - listGrid.HeadIndex) * listGrid.cellHeight * 0.5f, 0f);
             // Adds the height of the rows that are not built so the scrollbar reflects the whole
-            // list. Example: 20 lines, HeadIndex 0, EndIndex 6, cellHeight 50 gives 15 * 50 = 750
+            // list. Example: 20 lines, HeadIndex 0, EndIndex 6, cellHeight 50 gives 14 * 50 = 700
             // extra units.
-            Vector3 size = result.size + new Vector3(0f, (listGrid.ItemLineCount - (listGrid.EndIndex - 1) + listGrid.HeadIndex) * listGrid.cellHeight, 0f);
+            Vector3 size = result.size + new Vector3(0f, (listGrid.ItemLineCount - listGrid.EndIndex + listGrid.HeadIndex) * listGrid.cellHeight, 0f);
             result = new Bounds(center, size);
             return result;
         }
@@ -85,8 +85,7 @@ public class UIScrollList : UIScrollView
         }
         else
         {
-            // This branch also takes the view height (y) and divides it by cellWidth.
-            visibleLines = GetComponent<UIPanel>().GetViewSize().y / listGrid.cellWidth;
+            visibleLines = GetComponent<UIPanel>().GetViewSize().x / listGrid.cellWidth;
             int lineCount = listGrid.ItemCount;
             index /= listGrid.CountPerLine;
             lineCount = lineCount % listGrid.CountPerLine == 0 ? lineCount / listGrid.CountPerLine : lineCount / listGrid.CountPerLine + 1;

@@ -28,10 +28,10 @@ public class EffectTime : MonoBehaviour {
 		
 		for(int i=0;i<effect.Length;i++){
 			yield return new WaitForSeconds (effectTime[i]);
-			DKArtPool.Instantiate(effect[i],effectPosition[i].position,effectPosition[i].rotation);
+			GameObject obj = DKArtPool.Instantiate(effect[i],effectPosition[i].position,effectPosition[i].rotation);
 			
 			if(scale.Length > 0)
-				effect[i].transform.localScale = new Vector3(1*scale[i],1*scale[i],1*scale[i]);
+				obj.transform.localScale = new Vector3(1*scale[i],1*scale[i],1*scale[i]);
 		}		
 	}
 }

@@ -114,11 +114,6 @@ public class EventDelegate
 			if (d.oneShot) list.Remove(d);
 		}
 	}
-	public static bool IsValid(List<EventDelegate> list)
-	{
-		if (list != null) foreach (EventDelegate d in list) if (d != null && d.isValid) return true;
-		return false;
-	}
 	/// Adds the callback unless the list already holds it.
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
@@ -228,7 +223,6 @@ public static class NGUITools
 	}
 
 	public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
-	public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
 }
 
 public static class NGUIMath

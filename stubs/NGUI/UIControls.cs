@@ -89,7 +89,7 @@ public class UIToggle : MonoBehaviour
 		if (mIsActive == state) return;
 		if (group != 0 && state)
 			foreach (UIToggle t in list.ToArray())
-				if (t != this && t.group == group) t.Set(false);
+				if (t != null && t != this && t.group == group) t.Set(false);
 		mIsActive = state;
 		if (activeSprite != null)
 		{
@@ -100,13 +100,6 @@ public class UIToggle : MonoBehaviour
 		current = this;
 		try { EventDelegate.Execute(onChange); }
 		finally { current = before; }
-	}
-
-	/// The switched-on toggle of a group, or null.
-	public static UIToggle GetActiveToggle(int group)
-	{
-		foreach (UIToggle t in list) if (t != null && t.group == group && t.mIsActive) return t;
-		return null;
 	}
 }
 
@@ -120,7 +113,6 @@ public class UIInput : MonoBehaviour
 	public static UIInput current;
 	public UILabel label;
 	public InputType inputType = InputType.Standard;
-	public int characterLimit;
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	[SerializeField] protected string mValue = "";
@@ -147,9 +139,9 @@ public class UIInput : MonoBehaviour
 		set
 		{
 			value = value ?? "";
-			if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
 			if (value == (mValue ?? "")) return;
 			mValue = value;
+			if (gameObject.activeInHierarchy) Init();
 			if (mInitDone) UpdateLabel();
 			UIInput before = current;
 			current = this;
@@ -399,7 +391,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }
-	public void Toggle() { Play(!isForward); }
 	/// Back to the start of the current direction, without applying it.
 	public void ResetToBeginning()
 	{

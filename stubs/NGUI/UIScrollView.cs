@@ -28,7 +28,6 @@ public class UIScrollView : MonoBehaviour
 	[NonSerialized] protected bool mPressed;
 
 	public UIPanel panel { get { return mPanel; } }
-	public bool isDragging { get { return mPressed; } }
 
 	protected virtual void Awake()
 	{
@@ -148,18 +147,6 @@ public class UIScrollView : MonoBehaviour
 		slider.value = inverted && hidden > 0.001f ? 1f - v : v;
 		UIScrollBar sb = slider as UIScrollBar;
 		if (sb != null) sb.barSize = contentSize > 0f ? Mathf.Clamp01(viewSize / contentSize) : 1f;
-	}
-
-	/// Scrolls so the content's top left is at the view's top left.
-	public virtual void ResetPosition()
-	{
-		mCalculatedBounds = false;
-		if (mPanel == null) return;
-		Bounds b = bounds;
-		Vector4 clip = mPanel.finalClipRegion;
-		float dx = canMoveHorizontally ? (clip.x - clip.z * 0.5f) - b.min.x : 0f;
-		float dy = canMoveVertically ? (clip.y + clip.w * 0.5f) - b.max.y : 0f;
-		MoveRelative(new Vector3(dx, dy, 0f));
 	}
 
 	/// A press (true) or release on something under the view; a release restricts the content.

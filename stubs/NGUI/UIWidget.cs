@@ -11,7 +11,6 @@ public class UIGeometry
 	public BetterList<Vector3> verts = new BetterList<Vector3>();
 	public BetterList<Vector2> uvs = new BetterList<Vector2>();
 	public BetterList<Color32> cols = new BetterList<Color32>();
-	public bool hasVertices { get { return verts.size > 0; } }
 	public void Clear() { verts.Clear(); uvs.Clear(); cols.Clear(); }
 }
 
@@ -34,7 +33,6 @@ public class UIWidget : MonoBehaviour
 	[NonSerialized] UIGeometry mGeometry;
 
 	public Transform cachedTransform { get { return transform; } }
-	public GameObject cachedGameObject { get { return gameObject; } }
 
 	public int width { get { return mWidth; } set { if (mWidth != value) { mWidth = value; MarkAsChanged(); } } }
 	public int height { get { return mHeight; } set { if (mHeight != value) { mHeight = value; MarkAsChanged(); } } }
@@ -165,7 +163,6 @@ public class UILabel : UIWidget
 	[SerializeField] int mFontSize = 16;
 	[SerializeField] Effect mEffectStyle = Effect.None;
 	[SerializeField] Color mEffectColor = Color.black;
-	public Vector2 effectDistance = Vector2.one;
 
 	public string text { get { return mText; } set { value = value ?? ""; if (mText != value) { mText = value; MarkAsChanged(); } } }
 	public Font trueTypeFont { get { return mTrueTypeFont; } set { if (mTrueTypeFont != value) { RemoveFromPanel(); mTrueTypeFont = value; MarkAsChanged(); } } }
@@ -374,10 +371,7 @@ public class UIPanel : MonoBehaviour
 /// The top of an NGUI hierarchy: the virtual screen size the layout is made for.
 public class UIRoot : MonoBehaviour
 {
-	public enum Scaling { PixelPerfect, FixedSize, FixedSizeOnMobiles }
-
 	static UIRoot s_Instance;
-	public Scaling scalingStyle = Scaling.FixedSize;
 	public int manualWidth = 1280;
 	public int manualHeight = 720;
 
@@ -390,7 +384,6 @@ public class UIRoot : MonoBehaviour
 			return s_Instance;
 		}
 	}
-	public int activeHeight { get { return scalingStyle == Scaling.PixelPerfect ? Screen.height : manualHeight; } }
 
 	protected virtual void Awake() { s_Instance = this; }
 	protected virtual void OnDestroy() { if (s_Instance == this) s_Instance = null; }

@@ -15,9 +15,10 @@ namespace Player
 		const string Help =
 @"commands:
   click <path>            send OnClick to the object (NGUI's click)
-  click <x> <y>           a mouse click at a GUI point (GUI.Button), y down from the top
+  click <x> <y>           a click at a GUI point (GUI.Button), y down from the top; the mouse moves there
   type <path> <text>      type text into the UIInput at path
-  key down|up <KeyCode>   press or release a key; key tap <KeyCode> presses it for one frame
+  key down|up <KeyCode>   press or release a key; key tap <KeyCode> presses it for one frame;
+                          key hold <KeyCode> <seconds> presses it, runs that long, releases it
   mouse down|up <button>  mouse button 0, 1, 2;  mouse move <x> <y>  (screen pixels, y up)
   axis <name> <value>     set an input axis;  button <name> down|up
   wait <seconds>          run that much game time now
@@ -70,19 +71,33 @@ namespace Player
 				case "help": Console.WriteLine(Help); break;
 				case "click":
 					if (a.Length == 3 && float.TryParse(a[1], NumberStyles.Float, CultureInfo.InvariantCulture, out n))
+					{
 						GUI.PendingClick = new Vector2(n, Num(a[2]));
+						Input.mousePosition = new Vector3(n, Screen.height - Num(a[2]), 0f);
+					}
 					else Path(line.Substring(6).Trim()).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 					break;
 				case "type":
-					string[] t = line.Substring(5).Split(new[] { ' ' }, 2);
-					UIInput input = Path(t[0]).GetComponent<UIInput>();
-					if (input == null) throw new ArgumentException(t[0] + " has no UIInput");
-					input.value = t.Length > 1 ? t[1] : "";
+					// The path may hold spaces: the shortest prefix naming an object with a UIInput is the path.
+					string rest = line.Substring(5).Trim();
+					UIInput input = null;
+					int cut = 0;
+					while (input == null && cut < rest.Length)
+					{
+						cut = rest.IndexOf(' ', cut + 1);
+						if (cut < 0) cut = rest.Length;
+						GameObject go = GameObject.Find(rest.Substring(0, cut));
+						if (go != null) input = go.GetComponent<UIInput>();
+					}
+					if (input == null) throw new ArgumentException("no active UIInput at the start of " + rest);
+					input.value = cut < rest.Length ? rest.Substring(cut + 1) : "";
 					break;
 				case "key":
-					var key = (KeyCode)Enum.Parse(typeof(KeyCode), a[2], true);
+					string[] k = a[2].Split(' ');
+					var key = (KeyCode)Enum.Parse(typeof(KeyCode), k[0], true);
 					if (a[1] == "down") Input.Press(key);
 					else if (a[1] == "up") Input.Release(key);
+					else if (a[1] == "hold") { Input.Press(key); Execute("wait " + k[1]); Input.Release(key); }
 					else { Input.Press(key); Engine.Step(); Input.Release(key); }
 					break;
 				case "mouse":

@@ -37,9 +37,14 @@ namespace Player
 			new GameObject("Appstart").AddComponent(typeof(Assets.Scripts.View.Appstart));
 		}
 
-		/// The launcher: the start loading panel under a UI root, then DKGameLaunch.
+		/// The asset server's URL as the code has it.
+		static readonly string s_AssetServer = DKGameLaunch.SERVER_URL_BASE;
+
+		/// The launcher: the start loading panel under a UI root, then DKGameLaunch. DKGameLaunch reads its
+		/// version file with HttpWebRequest, which WWW's host map doesn't reach: the scene maps its URL.
 		static void Launch()
 		{
+			DKGameLaunch.SERVER_URL_BASE = Settings.MapUrl(s_AssetServer);
 			GameObject root = UIRoot("UI Root (2D)");
 			var panel = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Common/StartLoadingPanel"));
 			panel.name = "StartLoadingPanel";

@@ -34,6 +34,7 @@ namespace Servers
 			}
 
 			Console.Write(SdkService.Describe(server.Port));
+			Console.Write(GameServers.Describe());
 			Console.WriteLine(watchStdin ? "Running until standard input closes or Ctrl-C." : "Running until Ctrl-C or SIGTERM.");
 			Console.Out.Flush();
 

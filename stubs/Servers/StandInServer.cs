@@ -16,6 +16,7 @@ namespace Servers
 		public const int DefaultPort = 8700;
 
 		private readonly SdkService _service = new SdkService();
+		private readonly GameServers _games = new GameServers();
 		private readonly List<string> _requests = new List<string>();
 		private TcpListener _listener;
 		private Thread _acceptThread;
@@ -37,6 +38,14 @@ namespace Servers
 		public SdkService Service
 		{
 			get { return _service; }
+		}
+
+		/// <summary>
+		/// The game's asset server and CDN (dkversion.txt, the code bundles, the .7z packages).
+		/// </summary>
+		public GameServers Games
+		{
+			get { return _games; }
 		}
 
 		/// <summary>
@@ -135,7 +144,7 @@ namespace Servers
 					{
 						try
 						{
-							response = _service.Handle(request, Port);
+							response = _games.Handle(request) ?? _service.Handle(request, Port);
 						}
 						catch (Exception e)
 						{

@@ -101,7 +101,7 @@ namespace UnityEngine
 		void EnsureTicking() { if (!m_Ticking) { m_Ticking = true; Engine.FrameStep += Tick; } }
 		void Tick()
 		{
-			if (m_Destroyed) { Engine.FrameStep -= Tick; return; }
+			if (m_Destroyed || gameObject.m_Destroyed) { Engine.FrameStep -= Tick; m_Ticking = false; return; }
 			if (!enabled || !gameObject.activeInHierarchy) return;
 			foreach (AnimationState s in States.Values.Where(x => x.enabled).ToList())
 			{
@@ -200,7 +200,7 @@ namespace UnityEngine
 	}
 	public class AudioListener : Behaviour { public static float volume = 1f; }
 
-	/// Plays (emits while playing), stops, and counts its particles alive for startLifetime.
+	/// Plays (emits from startDelay on, for duration unless looping), stops, and counts its particles alive for startLifetime.
 	public class ParticleSystem : Component
 	{
 		public float startDelay, startLifetime = 5f, duration = 5f, emissionRate = 10f, startSpeed = 5f, startSize = 1f, playbackSpeed = 1f;
@@ -208,7 +208,7 @@ namespace UnityEngine
 		public Color startColor = Color.white;
 		public int maxParticles = 1000;
 		[NonSerialized] float m_StartTime = -1f, m_StopTime = -1f;
-		[NonSerialized] bool m_Playing, m_Hooked;
+		[NonSerialized] bool m_Playing;
 
 		void Awake() { if (playOnAwake) Play(false); }
 		public void Play() { Play(true); }
@@ -225,49 +225,108 @@ namespace UnityEngine
 		}
 		public void Pause() { Stop(); }
 		public void Clear() { Clear(true); }
+		/// Removes the particles alive; a playing system goes on emitting from now.
 		public void Clear(bool withChildren)
 		{
-			m_StartTime = -1f; m_StopTime = -1f;
-			if (!m_Playing) m_StartTime = -1f;
-			else m_StartTime = Time.time;
+			if (!m_Playing) { m_StartTime = -1f; m_StopTime = -1f; }
+			else m_StartTime = Mathf.Max(m_StartTime, Time.time);
 			if (withChildren) foreach (ParticleSystem c in Children()) c.Clear(false);
 		}
 		public void Simulate(float t) { }
-		public void Emit(int count) { if (m_StartTime < 0f) m_StartTime = Time.time; if (!m_Playing) m_StopTime = Time.time; }
+		public void Emit(int count) { if (m_StartTime < 0f) m_StartTime = Time.time; if (!m_Playing) m_StopTime = Time.time + 1e-4f; }
 		IEnumerable<ParticleSystem> Children() { return GetComponentsInChildren<ParticleSystem>(true).Where(p => p != this); }
-		public bool isPlaying { get { return m_Playing; } }
-		public bool isStopped { get { return !m_Playing && !IsAlive(false); } }
-		/// Playing, or particles emitted before the stop still within their lifetime.
+		float EmitEnd
+		{
+			get
+			{
+				float end = m_StopTime >= 0f ? m_StopTime : float.MaxValue;
+				return loop ? end : Mathf.Min(end, m_StartTime + duration);
+			}
+		}
+		public bool isPlaying { get { return m_Playing && Time.time < EmitEnd; } }
+		public bool isStopped { get { return !isPlaying && !IsAlive(false); } }
+		/// Playing, or particles emitted before the end still within their lifetime.
 		public bool IsAlive() { return IsAlive(true); }
 		public bool IsAlive(bool withChildren)
 		{
-			bool self = m_Playing || (m_StopTime >= 0f && m_StartTime >= 0f && m_StopTime > m_StartTime && Time.time < m_StopTime + startLifetime);
+			bool self = m_StartTime >= 0f && (isPlaying || (EmitEnd > m_StartTime && Time.time < EmitEnd + startLifetime));
 			return self || (withChildren && Children().Any(c => c.IsAlive(false)));
 		}
-		public int particleCount { get { return m_Playing && enableEmission && Time.time >= m_StartTime ? Mathf.Min(maxParticles, Mathf.CeilToInt((Time.time - m_StartTime) * emissionRate)) : 0; } }
+		public int particleCount
+		{
+			get
+			{
+				if (m_StartTime < 0f || !enableEmission || !gameObject.activeInHierarchy) return 0;
+				float alive = Mathf.Min(Time.time, EmitEnd) - Mathf.Max(m_StartTime, Time.time - startLifetime);
+				return alive > 0f ? Mathf.Min(maxParticles, Mathf.CeilToInt(alive * emissionRate)) : 0;
+			}
+		}
 	}
 
-	/// The legacy emitter: emits between minEmission and maxEmission particles a second while emit is set.
+	/// The legacy emitter: while emit is set, emits (minEmission + maxEmission) / 2 particles a second (the first at once), each
+	/// living maxEnergy seconds; an inactive emitter loses its particles. A ParticleAnimator with autodestruct
+	/// destroys the object once all particles it emitted have died.
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true, enabled = true, useWorldSpace = true;
 		public float minEmission = 10f, maxEmission = 10f, minEnergy = 1f, maxEnergy = 1f, minSize = 1f, maxSize = 1f;
 		public Vector3 worldVelocity, localVelocity;
-		[NonSerialized] int m_Count;
-		public int particleCount { get { return m_Count; } }
-		public void Emit() { m_Count += Mathf.RoundToInt(minEmission); }
-		public void Emit(int count) { m_Count += count; }
-		public void ClearParticles() { m_Count = 0; }
+		[NonSerialized] readonly List<float> m_Deaths = new List<float>();
+		[NonSerialized] float m_Due = 1f;
+		[NonSerialized] bool m_Hooked, m_Emitted;
+
+		void Awake() { if (!m_Hooked) { m_Hooked = true; Engine.FrameStep += Tick; } }
+		void Tick()
+		{
+			if (m_Destroyed || gameObject.m_Destroyed) { Engine.FrameStep -= Tick; return; }
+			m_Deaths.RemoveAll(t => t <= Time.time + 1e-5f);
+			if (!enabled || !gameObject.activeInHierarchy) { m_Deaths.Clear(); m_Due = 1f; return; }
+			if (emit)
+			{
+				m_Due += Time.deltaTime * (minEmission + maxEmission) * 0.5f;
+				int n = Mathf.FloorToInt(m_Due);
+				m_Due -= n;
+				Emit(n);
+			}
+			ParticleAnimator pa = GetComponent<ParticleAnimator>();
+			if (pa != null && pa.autodestruct && m_Emitted && m_Deaths.Count == 0) { m_Emitted = false; Object.Destroy(gameObject); }
+		}
+		public int particleCount { get { return gameObject.activeInHierarchy ? m_Deaths.Count(t => t > Time.time + 1e-5f) : 0; } }
+		public void Emit() { Emit(Mathf.RoundToInt(minEmission)); }
+		public void Emit(int count) { for (int i = 0; i < count; i++) m_Deaths.Add(Time.time + maxEnergy); if (count > 0) m_Emitted = true; }
+		public void ClearParticles() { m_Deaths.Clear(); }
 	}
 	public class ParticleAnimator : Component { public bool autodestruct, doesAnimateColor; public Vector3 force, rndForce; public float damping = 1f; }
 	public class ParticleRenderer : Renderer { }
 
+	/// Colliders on active objects; after each fixed step, OnTriggerEnter/OnTriggerExit(other) go to both objects
+	/// when the bounds of a pair with a trigger start or stop overlapping (a pair that loses a member is dropped).
 	public class Collider : Component
 	{
 		public bool enabled = true, isTrigger;
 		public Bounds bounds { get { Vector3 s = transform.lossyScale; return new Bounds(transform.TransformPoint(LocalCenter()), Vector3.Scale(LocalSize(), new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)))); } }
 		internal virtual Vector3 LocalCenter() { return Vector3.zero; }
 		internal virtual Vector3 LocalSize() { return Vector3.one; }
+
+		static Dictionary<long, Collider[]> s_Touching = new Dictionary<long, Collider[]>();
+		static Collider() { Engine.FixedStep += CheckTriggers; }
+		static void CheckTriggers()
+		{
+			Collider[] all = FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).OrderBy(c => c.GetInstanceID()).ToArray();
+			var now = new Dictionary<long, Collider[]>();
+			for (int i = 0; i < all.Length; i++)
+				for (int j = i + 1; j < all.Length; j++)
+					if ((all[i].isTrigger || all[j].isTrigger) && all[i].bounds.Intersects(all[j].bounds))
+						now[((long)all[i].GetInstanceID() << 32) | (uint)all[j].GetInstanceID()] = new[] { all[i], all[j] };
+			foreach (var p in now) if (!s_Touching.ContainsKey(p.Key)) Send(p.Value, "OnTriggerEnter");
+			foreach (var p in s_Touching) if (!now.ContainsKey(p.Key) && all.Contains(p.Value[0]) && all.Contains(p.Value[1])) Send(p.Value, "OnTriggerExit");
+			s_Touching = now;
+		}
+		static void Send(Collider[] pair, string message)
+		{
+			pair[0].gameObject.SendMessage(message, pair[1], SendMessageOptions.DontRequireReceiver);
+			pair[1].gameObject.SendMessage(message, pair[0], SendMessageOptions.DontRequireReceiver);
+		}
 	}
 	public class BoxCollider : Collider
 	{
@@ -275,8 +334,18 @@ namespace UnityEngine
 		internal override Vector3 LocalCenter() { return center; }
 		internal override Vector3 LocalSize() { return size; }
 	}
-	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; internal override Vector3 LocalSize() { return Vector3.one * radius * 2f; } }
-	public class CapsuleCollider : Collider { public Vector3 center; public float radius = 0.5f, height = 2f; }
+	public class SphereCollider : Collider
+	{
+		public Vector3 center; public float radius = 0.5f;
+		internal override Vector3 LocalCenter() { return center; }
+		internal override Vector3 LocalSize() { return Vector3.one * radius * 2f; }
+	}
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center; public float radius = 0.5f, height = 2f;
+		internal override Vector3 LocalCenter() { return center; }
+		internal override Vector3 LocalSize() { return new Vector3(radius * 2f, height, radius * 2f); }
+	}
 	public class MeshCollider : Collider { }
 	public class Rigidbody : Component { public bool isKinematic, useGravity = true; public Vector3 velocity; }
 
@@ -288,6 +357,8 @@ namespace UnityEngine
 		public float height = 2f, radius = 0.5f, slopeLimit = 45f, stepOffset = 0.3f;
 		public Vector3 center;
 		[NonSerialized] bool m_Grounded;
+		internal override Vector3 LocalCenter() { return center; }
+		internal override Vector3 LocalSize() { return new Vector3(radius * 2f, height, radius * 2f); }
 		public bool isGrounded { get { return m_Grounded; } }
 		public Vector3 velocity { get; private set; }
 		public CollisionFlags Move(Vector3 motion)

@@ -31,12 +31,13 @@ namespace UnityEngine
 		/// Forgets the whole scene and the clock: a new run.
 		public static void Reset()
 		{
-			foreach (GameObject g in s_Objects.ToArray()) g.m_Destroyed = true;
+			foreach (GameObject g in s_Objects.ToArray()) { g.m_Destroyed = true; foreach (Component c in g.m_Components) c.m_Destroyed = true; }
 			s_Objects.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_DestroyQueue.Clear();
 			Time.Reset();
 			Input.Reset();
 			Debug.History.Clear();
 			Application.Reset();
+			GUI.Reset();
 		}
 
 		internal static void Register(GameObject go) { if (!go.m_IsAsset) s_Objects.Add(go); }
@@ -49,11 +50,20 @@ namespace UnityEngine
 			string n = t.Assembly.GetName().Name;
 			return n == "UnityEngine" || n == "NGUI" || n == "PoolManager";
 		}
+		static bool s_ScriptsLoaded;
+		/// The scripts' assembly, loaded before a class is looked up by name (a host may not have touched it yet).
+		internal static void LoadScripts()
+		{
+			if (s_ScriptsLoaded) return;
+			s_ScriptsLoaded = true;
+			try { Assembly.Load("Assembly-CSharp"); } catch (System.IO.IOException) { }
+		}
 		internal static Type FindType(string name, bool required = true)
 		{
 			Type t;
 			if (!s_Types.TryGetValue(name, out t))
 			{
+				LoadScripts();
 				t = AppDomain.CurrentDomain.GetAssemblies().Reverse()
 					.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
 					.FirstOrDefault(x => (x.Name == name || x.FullName == name) && typeof(Component).IsAssignableFrom(x));
@@ -152,6 +162,10 @@ namespace UnityEngine
 				if (c.m_Destroyed || !(c is MonoBehaviour)) continue;
 				MethodInfo m = FindMethod(c.GetType(), methodName);
 				if (m == null) continue;
+				// An overloaded handler is picked by the argument's type, as Unity does.
+				if (value != null && m.GetParameters().Length == 1 && !m.GetParameters()[0].ParameterType.IsInstanceOfType(value))
+					m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+						.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType.IsInstanceOfType(value)) ?? m;
 				received = true;
 				ParameterInfo[] ps = m.GetParameters();
 				object[] args = ps.Length == 0 ? null : new[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };

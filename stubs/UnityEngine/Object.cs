@@ -116,7 +116,12 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { Type t = Engine.FindType(type, false); return t == null ? null : GetComponent(t); }
+		public Component GetComponent(string type)
+		{
+			// The script class of that name on this object first: code loaded at run time may hold several classes of one name.
+			foreach (Component c in m_Components) if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
+			Type t = Engine.FindType(type, false); return t == null ? null : GetComponent(t);
+		}
 		public Component[] GetComponents(Type type) { return m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray(); }
 		public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
 		public Component GetComponentInChildren(Type type)

@@ -9,6 +9,7 @@ namespace UnityEngine
 {
 	/// The stand-in's settings: environment variables, with defaults that work from the repo root.
 	///  UNITY_DATA_PATH        Application.dataPath (Resources/ and StreamingAssets/ below it); default <repo>/001_Assets
+	///                         (<repo>: the folder above the working or program folder holding Assembly-CSharp.csproj, else the built one)
 	///  UNITY_PERSISTENT_PATH  Application.persistentDataPath (PlayerPrefs file, caches); default <repo>/.persistent
 	///  UNITY_HOSTS            host map: "host=127.0.0.1:port,..." rewrites the code's hosts for WWW (https becomes http);
 	///                         default: every host the code names -> 127.0.0.1:8700 (stubs/Servers)
@@ -34,6 +35,8 @@ namespace UnityEngine
 			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
 				for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
 					if (File.Exists(Path.Combine(d.FullName, "Assembly-CSharp.csproj"))) return d.FullName;
+			foreach (var a in typeof(Settings).Assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyMetadataAttribute), false).Cast<System.Reflection.AssemblyMetadataAttribute>())
+				if (a.Key == "RepoRoot" && File.Exists(Path.Combine(a.Value, "Assembly-CSharp.csproj"))) return Path.GetFullPath(a.Value);
 			return Directory.GetCurrentDirectory();
 		}
 		public static Dictionary<string, string> ParseHosts(string s)
@@ -54,9 +57,8 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		static float s_Time, s_Delta;
+		static float s_Time, s_Delta, s_Real;
 		static int s_Frame;
-		static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
 		public static float timeScale = 1f;
 		internal static float frameStep { get { return Settings.FrameStep; } }
 		public static float time { get { return s_Time; } }
@@ -65,9 +67,10 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return frameStep; } }
 		public static float timeSinceLevelLoad { get { return s_Time; } }
 		public static int frameCount { get { return s_Frame; } }
-		public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
-		internal static void Advance() { s_Frame++; s_Delta = frameStep * timeScale; s_Time += s_Delta; }
-		internal static void Reset() { s_Time = 0f; s_Delta = 0f; s_Frame = 0; timeScale = 1f; }
+		/// Unscaled: the frame steps run, whatever timeScale is.
+		public static float realtimeSinceStartup { get { return s_Real; } }
+		internal static void Advance() { s_Frame++; s_Delta = frameStep * timeScale; s_Time += s_Delta; s_Real += frameStep; }
+		internal static void Reset() { s_Time = 0f; s_Delta = 0f; s_Real = 0f; s_Frame = 0; timeScale = 1f; }
 	}
 
 	/// Input as the host (Player or a test) sets it: keys, mouse buttons and position, axes, buttons.
@@ -173,7 +176,8 @@ namespace UnityEngine
 		public static string persistentDataPath { get { Directory.CreateDirectory(Settings.PersistentDataPath); return Settings.PersistentDataPath; } }
 		public static string streamingAssetsPath { get { return Path.Combine(Settings.DataPath, "StreamingAssets"); } }
 		public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "Temp"); } }
-		public static bool isPlaying { get { return true; } }
+		/// False stands for the editor outside play mode (set by a test).
+		public static bool isPlaying = true;
 		public static bool isEditor { get { return false; } }
 		public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
 		public static NetworkReachability internetReachability { get { return Settings.Reachability; } }
@@ -186,7 +190,7 @@ namespace UnityEngine
 		public static void LoadLevelAdditive(string name) { LoadedLevels.Add(name); Debug.Log("LoadLevelAdditive " + name); }
 		public static void LoadLevelAdditive(int index) { LoadLevelAdditive(index.ToString()); }
 		public static void Quit() { Debug.Log("Application.Quit"); }
-		internal static void Reset() { OpenedUrls.Clear(); LoadedLevels.Clear(); loadedLevel = 0; loadedLevelName = "login"; platform = RuntimePlatform.WindowsPlayer; }
+		internal static void Reset() { OpenedUrls.Clear(); LoadedLevels.Clear(); loadedLevel = 0; loadedLevelName = "login"; platform = RuntimePlatform.WindowsPlayer; isPlaying = true; }
 	}
 
 	/// PlayerPrefs kept in a file (playerprefs.txt, one key a line) under persistentDataPath.
@@ -252,6 +256,7 @@ namespace UnityEngine
 		/// What the last OnGUI pass drew: "Button <text> <rect>" and "Label <text>".
 		public static readonly List<string> Drawn = new List<string>();
 		static int s_DrawFrame = -1;
+		internal static void Reset() { PendingClick = null; s_Click = null; s_DrawFrame = -1; Drawn.Clear(); }
 		internal static void Draw(string what)
 		{
 			if (s_DrawFrame != Time.frameCount) { s_DrawFrame = Time.frameCount; Drawn.Clear(); s_Click = PendingClick; PendingClick = null; }

@@ -47,7 +47,9 @@ namespace UnityEngine
 				Uri u = new Uri(m_Url);
 				if (u.IsFile)
 				{
-					m_Bytes = File.ReadAllBytes(u.LocalPath);
+					// "file:///" + an absolute Unix path ("file:////tmp/x") is that path, not a network share.
+					bool unixPath = u.IsUnc && Path.DirectorySeparatorChar == '/';
+					m_Bytes = File.ReadAllBytes(unixPath ? "/" + Uri.UnescapeDataString(m_Url.Substring(5).TrimStart('/')) : u.LocalPath);
 					return;
 				}
 				var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, Settings.MapUrl(m_Url));
@@ -90,10 +92,11 @@ namespace UnityEngine
 		{
 			get
 			{
+				if (!m_Done) return new Texture2D(8, 8);
 				if (m_Texture == null)
 				{
 					m_Texture = new Texture2D(8, 8);
-					if (m_Done) m_Texture.LoadImage(m_Bytes);
+					m_Texture.LoadImage(m_Bytes);
 				}
 				return m_Texture;
 			}

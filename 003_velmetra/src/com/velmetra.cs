@@ -399,10 +399,10 @@ namespace velmetra.com
         {
             string url = ConfigConst.UserServerLogUrl;
             url = String.Format("{0}?{1}={2}", url, ConfigConst.TimeStampFieldName, PublicDataVo.Instance.time);
-            url = String.Format("{0}&{1}={2}", url, ConfigConst.FlagFieldName, Md5Utils.GetMd5Digest(SetPublicDataVoUtils.SetPublicDataVo()));
             
             PublicDataVo.Instance.gameId = gameId;
             PublicDataVo.Instance.serverId = serverId;
+            url = String.Format("{0}&{1}={2}", url, ConfigConst.FlagFieldName, Md5Utils.GetMd5Digest(SetPublicDataVoUtils.SetPublicDataVo()));
 
             url = String.Format("{0}&{1}={2}", url, ConfigConst.GameIDFieldName, gameId);
             url = String.Format("{0}&{1}={2}", url, ConfigConst.ServerIdFieldName, serverId);
@@ -423,9 +423,9 @@ namespace velmetra.com
         {
             string url = ConfigConst.UserCreateRoleLogUrl;
             url = String.Format("{0}?{1}={2}", url, ConfigConst.TimeStampFieldName, PublicDataVo.Instance.time);
-            url = String.Format("{0}&{1}={2}", url, ConfigConst.FlagFieldName, Md5Utils.GetMd5Digest(SetPublicDataVoUtils.SetPublicDataVo()));
             PublicDataVo.Instance.roleName = roleName;
             PublicDataVo.Instance.roleLevel = roleLevel;
+            url = String.Format("{0}&{1}={2}", url, ConfigConst.FlagFieldName, Md5Utils.GetMd5Digest(SetPublicDataVoUtils.SetPublicDataVo()));
             url = String.Format("{0}&{1}={2}", url, ConfigConst.RoleNameFieldName, roleName);
             url = String.Format("{0}&{1}={2}", url, ConfigConst.RoleLevelFieldName, roleLevel);
             JsonData publicData = (JsonData)JsonMapper.ToJson(SetPublicDataVoUtils.SetPublicDataVo());
@@ -445,8 +445,8 @@ namespace velmetra.com
         {
             string url = ConfigConst.RoleLevelLogUrl;
             url = String.Format("{0}?{1}={2}", url, ConfigConst.TimeStampFieldName, PublicDataVo.Instance.time);
-            url = String.Format("{0}&{1}={2}", url, ConfigConst.FlagFieldName, Md5Utils.GetMd5Digest(SetPublicDataVoUtils.SetPublicDataVo()));
             PublicDataVo.Instance.roleLevel = roleLevel;
+            url = String.Format("{0}&{1}={2}", url, ConfigConst.FlagFieldName, Md5Utils.GetMd5Digest(SetPublicDataVoUtils.SetPublicDataVo()));
             url = String.Format("{0}&{1}={2}", url, ConfigConst.RoleLevelFieldName, roleLevel);
             JsonData publicData = (JsonData)JsonMapper.ToJson(SetPublicDataVoUtils.SetPublicDataVo());
             url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, publicData);

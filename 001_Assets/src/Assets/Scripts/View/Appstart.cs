@@ -72,6 +72,17 @@ namespace Assets.Scripts.View
 			LoadingView.SetActive(false);
 
 
+            OperationView = Instantiate(Resources.Load("Common/Prefab/OperationView")) as GameObject;
+			OperationView.name = "OperationView";
+			OperationView.transform.parent = panel;
+			OperationView.transform.localPosition = Vector3.zero;
+			OperationView.transform.localRotation = Quaternion.Euler(Vector3.zero);
+			OperationView.transform.localScale = Vector3.one;
+			OperationView.AddDKComponent("Assets.Scripts.View.OperationView");
+            //设置一开始是否显示
+			OperationView.SetActive(false);
+
+
             RegisterView = Instantiate(Resources.Load("Common/Prefab/RegisterView")) as GameObject;
 			RegisterView.name = "RegisterView";
 			RegisterView.transform.parent = panel;
@@ -94,8 +105,26 @@ namespace Assets.Scripts.View
 			TipsView.SetActive(false);
 
 
+            //登录、扫码或注册成功后显示操作界面
+            LoginView.GetComponent<Assets.Scripts.View.LoginView>().OnLoginSuccess += LoginSuccessCallback;
+            BarCodeView.GetComponent<Assets.Scripts.View.BarCodeView>().OnLoginSuccess += LoginSuccessCallback;
+            RegisterView.GetComponent<Assets.Scripts.View.RegisterView>().OnRegisterSuccess += LoginSuccessCallback;
+
             //开启游戏日志上传
             Velmetra.Instance.OpenGameLog(OpenGameCompleteCallback);
+
+            //自动登录，未开启时显示登录界面
+            LoginView.GetComponent<Assets.Scripts.View.LoginView>().ShowPanelAuto();
+        }
+
+        /// <summary>
+        /// 登录成功返回接口，显示操作界面
+        /// </summary>
+        /// <param name="text"></param>
+        private void LoginSuccessCallback(string text)
+        {
+            Debug.Log("登录成功..." + text);
+            OperationView.SetActive(true);
         }
 
         /// <summary>

@@ -77,17 +77,17 @@ namespace Assets.Scripts.View
 
         private void OnUserServerLoginLogButtonClick(GameObject go)
         {
-
+            Velmetra.Instance.UserServerLoginLog(ConfigConst.GameId, ConfigConst.ServerId, UserServerLoginCompleteCallback);
         }
 
         private void OnUserCreateRoleLogButtonClick(GameObject go)
         {
-
+            Velmetra.Instance.UserCreateRoleLog(ConfigConst.RoleLevel, ConfigConst.RoleName, UserCreateRoleCompleteCallback);
         }
 
         private void OnRoleLevelLogButtonClick(GameObject go)
         {
-
+            Velmetra.Instance.RoleLevelLog(ConfigConst.RoleLevel, RoleLevelCompleteCallback);
         }
 
         private void OnUserLoginLogButtonClick(GameObject go)
