@@ -38,19 +38,10 @@ public class LoginTests : EngineTest
 		Settings.Hosts = _hosts;
 	}
 
-	/// The Player's scene "login" (stubs/Player/Scenes.cs), then one frame.
+	/// The Player's scene "login", then one frame.
 	static void LoadScene()
 	{
-		var root = new GameObject("UI Root (2D)");
-		root.AddComponent<UIRoot>();
-		var cam = new GameObject("UICamera");
-		cam.transform.parent = root.transform;
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		var panel = new GameObject("Panel");
-		panel.transform.parent = cam.transform;
-		panel.AddComponent<UIPanel>();
-		new GameObject("Appstart").AddComponent<Appstart>();
+		Player.Scenes.All["login"]();
 		Engine.Step();
 	}
 
