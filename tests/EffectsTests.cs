@@ -568,6 +568,13 @@ public class EffectsTests : EngineTest
 		Assert.True(Field<bool>(ev, "cameraShaking"));
 		Assert.Equal(200, Field<int>(ev, "shakeTime"));
 		Object.DestroyImmediate(dragon);
+
+		var again = Go("Dragon2");   // the destroyed dragon let the next one wake
+		Anim(again, "awake", "idle");
+		again.AddComponent<Dradon_Event>();
+		again.SendMessage("OnPlayerEnter", Go("Player"));
+		Assert.Equal(2, Debug.History.Count(l => l == "[Error] PlayAnim"));
+		Object.DestroyImmediate(again);
 	}
 
 	[Fact]
@@ -969,7 +976,9 @@ public class EffectsTests : EngineTest
 		Assert.Equal(new[] { "loop", "loop", "loop" }, anim.Played);
 		Engine.Run(0.4f);
 		Assert.Equal("end", anim.Played.Last());
-		Engine.Run(1f);
+		Engine.Run(0.6f);
+		Assert.Equal("end", anim.Played.Last());   // the loop stays off
+		Engine.Run(0.4f);
 		Assert.True(buff == null);
 
 		GameObject fx1 = Go("Fx1"), fx2 = Go("Fx2");

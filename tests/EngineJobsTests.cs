@@ -238,7 +238,9 @@ public class EngineJobsTests : EngineTest
 		var anim = Add<Animation>(main.gameObject);
 		anim.AddClip(new AnimationClip(), "shake");
 		GameObject go = Obj("Shaker", Vector3.zero);
+		go.SetActive(false);   // the name is set before the first enable, as in a scene
 		Add<MainCameraShake>(go).animName = "shake";
+		go.SetActive(true);
 
 		Engine.Step();
 		Assert.Empty(anim.Played);
@@ -339,7 +341,7 @@ public class EngineJobsTests : EngineTest
 
 		step(true); Engine.Step(); step(false);
 		talk.ToggleMode = 1;
-		step(true); step(false); Engine.Step(); step(true); step(false);
+		step(true); Engine.Step(); step(false); step(true); step(false);
 
 		Assert.Equal(new[] { true, true, false, true, true, true, false, false }, probe.sent);
 	}

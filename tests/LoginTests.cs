@@ -233,6 +233,10 @@ public class LoginTests : EngineTest
 		Assert.False(Shown("RegisterView/InputArea/verifyCodeInput"));
 
 		Engine.Step();
+		Click("RegisterView/backButton");
+		Assert.False(Shown("RegisterView"));
+		Assert.True(Shown("LoginView"));
+		Click("LoginView/registerButton");
 		Type("RegisterView/InputArea/nameInput", "taken1");
 		Type("RegisterView/InputArea/passwordInput", "secret1");
 		Assert.Equal("*******", Get<UILabel>("RegisterView/InputArea/passwordInput/label").text);

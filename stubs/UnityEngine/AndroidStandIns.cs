@@ -61,9 +61,10 @@ namespace UnityEngine
 		public void showFloatBar() { Log("showFloatBar"); }
 		public void hideFloatBar() { Log("hideFloatBar"); }
 		public void toSetNet() { Log("toSetNet"); }
-		public string getTotalMemory() { return "2048MB"; }
-		public string getAviMemory() { return "1024MB"; }
-		public string getApiMemory() { return "256MB"; }
+		/// This machine's memory, what the game uses of it, and what is left beside the game.
+		public string getTotalMemory() { return (System.GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20) + "MB"; }
+		public string getAviMemory() { return ((System.GC.GetGCMemoryInfo().TotalAvailableMemoryBytes - System.Environment.WorkingSet) >> 20) + "MB"; }
+		public string getApiMemory() { return (System.Environment.WorkingSet >> 20) + "MB"; }
 		public void RegisterReceiver() { Log("RegisterReceiver"); }
 		public void UnRegisterReceiver() { Log("UnRegisterReceiver"); }
 		public bool CheckPlatformExitDialog() { return false; }

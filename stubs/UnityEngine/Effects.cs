@@ -167,8 +167,6 @@ namespace UnityEngine
 			c.name = name;
 			return c;
 		}
-		public bool SetData(float[] data, int offsetSamples) { return true; }
-		public bool GetData(float[] data, int offsetSamples) { return true; }
 	}
 
 	/// Plays its clip for the clip's length (forever when looping); isPlaying follows the clock.
@@ -232,7 +230,6 @@ namespace UnityEngine
 			else m_StartTime = Mathf.Max(m_StartTime, Time.time);
 			if (withChildren) foreach (ParticleSystem c in Children()) c.Clear(false);
 		}
-		public void Simulate(float t) { }
 		public void Emit(int count) { if (m_StartTime < 0f) m_StartTime = Time.time; if (!m_Playing) m_StopTime = Time.time + 1e-4f; }
 		IEnumerable<ParticleSystem> Children() { return GetComponentsInChildren<ParticleSystem>(true).Where(p => p != this); }
 		float EmitEnd
