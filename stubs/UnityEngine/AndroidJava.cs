@@ -29,9 +29,7 @@ namespace UnityEngine
 
 		internal static Type FindJavaClass(string className)
 		{
-			Type t = AppDomain.CurrentDomain.GetAssemblies()
-				.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
-				.FirstOrDefault(x => x.GetCustomAttributes(typeof(JavaClassAttribute), false).Cast<JavaClassAttribute>().Any(a => a.Name == className));
+			Type t = Engine.LoadedTypes().FirstOrDefault(x => x.GetCustomAttributes(typeof(JavaClassAttribute), false).Cast<JavaClassAttribute>().Any(a => a.Name == className));
 			if (t == null) throw new Exception("java.lang.ClassNotFoundException: " + className);
 			return t;
 		}

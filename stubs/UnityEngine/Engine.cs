@@ -52,21 +52,25 @@ namespace UnityEngine
 		}
 		static bool s_ScriptsLoaded;
 		/// The scripts' assembly, loaded before a class is looked up by name (a host may not have touched it yet).
-		internal static void LoadScripts()
+		static void LoadScripts()
 		{
 			if (s_ScriptsLoaded) return;
 			s_ScriptsLoaded = true;
 			try { Assembly.Load("Assembly-CSharp"); } catch (System.IO.IOException) { }
+		}
+		/// Every class of the loaded assemblies, the scripts' included, the latest loaded first.
+		internal static IEnumerable<Type> LoadedTypes()
+		{
+			LoadScripts();
+			return AppDomain.CurrentDomain.GetAssemblies().Reverse()
+				.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } });
 		}
 		internal static Type FindType(string name, bool required = true)
 		{
 			Type t;
 			if (!s_Types.TryGetValue(name, out t))
 			{
-				LoadScripts();
-				t = AppDomain.CurrentDomain.GetAssemblies().Reverse()
-					.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
-					.FirstOrDefault(x => (x.Name == name || x.FullName == name) && typeof(Component).IsAssignableFrom(x));
+				t = LoadedTypes().FirstOrDefault(x => (x.Name == name || x.FullName == name) && typeof(Component).IsAssignableFrom(x));
 				if (t != null) s_Types[name] = t;
 			}
 			if (t == null && required) throw new ArgumentException("AddComponent: no script class named '" + name + "'");
