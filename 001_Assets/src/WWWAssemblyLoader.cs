@@ -21,28 +21,11 @@ public class WWWAssemblyLoader : MonoBehaviour
     private IEnumerator Start()
     {
         string url = AssemblyURL;
-        WWW www = null;
         AssetBundle bundle = null;
         Assembly assembly = null;
 
-        if (string.IsNullOrEmpty(url) || string.IsNullOrEmpty(AssemblyName))
-        {
-            Debug.LogError(" WWWAssemblyLoader: AssemblyURL or AssemblyName is empty, url is " + url + ", name is " + AssemblyName + ".");
-            gameObject.SendMessage("OnAssemblyLoadFailed", url);
-            yield break;
-        }
-
         Debug.Log(" WWWAssemblyLoader: load " + AssemblyName + " from " + url + " with new WWW");
-        try
-        {
-            www = new WWW(url);
-        }
-        catch (Exception e)
-        {
-            Debug.LogError(" WWWAssemblyLoader: new WWW(" + url + ") failed, and exception is " + e.ToString());
-            gameObject.SendMessage("OnAssemblyLoadFailed", url);
-            yield break;
-        }
+        WWW www = new WWW(url);
         yield return www;
 
         try

@@ -17,7 +17,14 @@ namespace velmetra.Utils
 		/// </summary>
 		public static string GetMd5Digest(AnalysisPublicDataVo publicDataVo)
 		{
-			string text = JsonMapper.ToJson(publicDataVo) + ConfigConst.KeyString;
+			return GetMd5Digest(JsonMapper.ToJson(publicDataVo) + ConfigConst.KeyString);
+		}
+
+		/// <summary>
+		/// The lowercase hex MD5 of the UTF-8 bytes of the text.
+		/// </summary>
+		public static string GetMd5Digest(string text)
+		{
 			byte[] hash;
 			using (MD5 md5 = MD5.Create())
 			{

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
-using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
 
@@ -16,17 +15,7 @@ namespace velmetra.Utils
 		/// </summary>
 		public static string GetDeviceID()
 		{
-			byte[] hash;
-			using (MD5 md5 = MD5.Create())
-			{
-				hash = md5.ComputeHash(Encoding.UTF8.GetBytes(GetDeviceName() + "|" + GetMacAddress()));
-			}
-			StringBuilder builder = new StringBuilder(hash.Length * 2);
-			for (int i = 0; i < hash.Length; i++)
-			{
-				builder.Append(hash[i].ToString("x2"));
-			}
-			return builder.ToString();
+			return Md5Utils.GetMd5Digest(GetDeviceName() + "|" + GetMacAddress());
 		}
 
 		/// <summary>
