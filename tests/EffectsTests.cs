@@ -266,7 +266,9 @@ public class EffectsTests : EngineTest
 		Assert.True(s.loop);
 		Assert.Equal(AudioRolloffMode.Linear, s.rolloffMode);
 		Near(new Vector3(3, 0, 0), s.transform.position);
-		Assert.NotNull(s.GetComponent<DKAudioSourceRegister>());
+		AudioSourceManager.CloseAudioSourceVolume();
+		AudioSourceManager.RevertAudioSourceVolume();
+		Assert.Equal(0.7f, s.volume);   // the register keeps the sound's own volume
 
 		// OnEnable, following its object, with the clip arriving a few frames later.
 		List<Action> pending = HookAudio(true, root.transform);
@@ -295,6 +297,9 @@ public class EffectsTests : EngineTest
 		p.PlaySound();
 		AudioSource s = drum.transform.Find("audio_source").audio;
 		Assert.True(s.isPlaying);
+		AudioSourceManager.CloseAudioSourceVolume();
+		AudioSourceManager.RevertAudioSourceVolume();
+		Assert.Equal(0.7f, s.volume);
 		p.Stop();
 		Assert.False(s.isPlaying);
 		AudioSourceManager.isNeedPlay = false;
@@ -734,6 +739,11 @@ public class EffectsTests : EngineTest
 		Input.Press(KeyCode.Alpha2);
 		Engine.Step();
 		Assert.Equal("skill_b", anim.Played.Last());
+		Input.Release(KeyCode.Alpha2);
+		Input.Press(KeyCode.Alpha1);
+		Engine.Step();
+		Assert.Equal("skill_a", anim.Played.Last());
+		Input.Release(KeyCode.Alpha1);
 
 		Input.SetButton("Jump", true);
 		Engine.Step();

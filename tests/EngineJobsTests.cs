@@ -98,10 +98,11 @@ public class EngineJobsTests : EngineTest
 	}
 
 	[Fact]
-	public void LookAtMainCameraFacesItThenLockRotationYDropsThePitch()
+	public void LookAtMainCameraFacesItThenLockRotationYKeepsTheStartPitch()
 	{
 		MainCamera(new Vector3(10f, 10f, 0f));
 		GameObject go = Obj("Board", Vector3.zero);
+		go.transform.rotation = Quaternion.Euler(30f, 0f, 0f);
 		var look = go.AddComponent<LookAtMainCamera>();   // Awake faces the camera
 		look.lockRotationY = true;
 		Near(-45f, go.transform.eulerAngles.x);
@@ -109,7 +110,7 @@ public class EngineJobsTests : EngineTest
 
 		Engine.Step();
 
-		Near(0f, go.transform.eulerAngles.x);
+		Near(30f, go.transform.eulerAngles.x);
 		Near(90f, go.transform.eulerAngles.y);
 	}
 

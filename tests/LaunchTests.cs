@@ -44,6 +44,8 @@ public class LaunchTests : EngineTest
 		Assert.Equal("网络错误", DKGameLaunch.Read("100697"));
 		DKGameLaunch.Language = LanguageType.Traditional_Chinese;
 		Assert.Equal("網路錯誤", DKGameLaunch.Read("100697"));
+		DKGameLaunch.Language = LanguageType.Korean;
+		Assert.Equal("네트워크 오류", DKGameLaunch.Read("100697"));
 		Assert.Equal("", DKGameLaunch.Read("999999"));
 		Assert.True(Logged("contend txt does not contains key =999999"));
 	}

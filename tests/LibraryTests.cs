@@ -114,6 +114,11 @@ public class DataAssetTests : EngineTest
 		Assert.Null(asset.getMap(3));
 
 		asset.SetMap(3, a);   // unknown key: nothing changes
+		asset.Add(3, c);   // two keys share one config
+		asset.Remove(3);
+		asset.Remove(4);   // missing key: nothing changes
+		Assert.Equal(new[] { 1, 2 }, asset.KeyList);
+		Assert.Equal(new[] { c, b }, asset.valList);
 		asset.Remove(1);
 		Assert.Equal(new[] { 2 }, asset.KeyList);
 		Assert.Equal(new[] { b }, asset.valList);

@@ -327,6 +327,10 @@ namespace UITests
 			Assert.Equal(UISprite.Type.Filled, front.type);
 			Assert.Equal(0.4f, front.fillAmount);
 			Assert.True(back.enabled && front.enabled);
+			Assert.Equal(30f, name.transform.localPosition.y);   // the shown bar raises the name
+			head.SetNameVisible(false);
+			Assert.False(name.gameObject.activeSelf);
+			head.SetNameVisible(true);
 
 			head.LifeScale = -0.5f;
 			Assert.Equal(0f, front.fillAmount);
@@ -354,6 +358,12 @@ namespace UITests
 			Assert.Equal(Color.white, name.color);
 			UISprite[] slices = head.GetComponentsInChildren<UISprite>().Where(s => s.name.StartsWith("slice")).ToArray();
 			Assert.Equal(new[] { -20f, 0f, 20f }, slices.Select(s => s.transform.localPosition.x));
+			head.SetLifeBarVisible(false);
+			head.SetLifeBarVisible(true);
+			head.SetLifeBarType(4);
+			slices = head.GetComponentsInChildren<UISprite>().Where(s => s.name.StartsWith("slice")).ToArray();
+			Assert.Equal(3, slices.Length);
+			Assert.True(slices.All(s => s.enabled));
 
 			head.SetLifeBarColor(true);
 			Assert.Equal("boss_blood_red1", front.spriteName);

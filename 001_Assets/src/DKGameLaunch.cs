@@ -104,7 +104,7 @@ public class DKGameLaunch : MonoBehaviour
 			case LanguageType.Traditional_Chinese:
 				return TraditionalDic[Id];
 			case LanguageType.Korean:
-				break;
+				return KoreanDic[Id];
 			default:
 				return SimpDic[Id];
 			}                                               

@@ -147,10 +147,6 @@ public class DKPlaySound : MonoBehaviour
         {
             aud = _audioSource.AddComponent<AudioSource>();
         }
-        if (aud.gameObject.GetComponent<DKAudioSourceRegister>() == null)
-        {
-            aud.gameObject.AddComponent<DKAudioSourceRegister>();
-        }
         #endregion
 
         aud.clip = _target;
@@ -160,6 +156,11 @@ public class DKPlaySound : MonoBehaviour
         aud.maxDistance = MaxDis;
         aud.minDistance = MinDis;
         aud.rolloffMode = AudioRolloffMode.Linear;
+        // Added after the settings, so the register keeps this volume as its InitVolume.
+        if (aud.gameObject.GetComponent<DKAudioSourceRegister>() == null)
+        {
+            aud.gameObject.AddComponent<DKAudioSourceRegister>();
+        }
         // Unlike the default path, this one also checks the global isNeedPlay setting.
         if (aud != null && aud.gameObject.activeSelf && aud.enabled && AudioSourceManager.isNeedPlay)
         {
@@ -178,10 +179,6 @@ public class DKPlaySound : MonoBehaviour
         {
             _audioSource = new GameObject("audio_source");
             aud = _audioSource.AddComponent<AudioSource>();
-            if (aud.gameObject.GetComponent<DKAudioSourceRegister>() == null)
-            {
-                aud.gameObject.AddComponent<DKAudioSourceRegister>();
-            }                    
             aud.clip = _target;
             //3D Sound Set
             aud.volume = _volume;
@@ -189,6 +186,10 @@ public class DKPlaySound : MonoBehaviour
             aud.maxDistance = MaxDis;
             aud.minDistance = MinDis;
             aud.rolloffMode = AudioRolloffMode.Linear;
+            if (aud.gameObject.GetComponent<DKAudioSourceRegister>() == null)
+            {
+                aud.gameObject.AddComponent<DKAudioSourceRegister>();
+            }                    
 
             if (IsFllow)
             {

@@ -108,13 +108,11 @@ public class HUDHead : MonoBehaviour {
         _headInfo.name.color = _nameColor;
         _headInfo.name.effectColor = _nameEffectColor;
         _headInfo._lifeBarF.fillAmount = _lifeBarScale;
-        // Both the GameObject and the component are switched here. SetNameVisible later toggles
-        // only the component.
+        // Both the GameObject and the component are switched here, as SetNameVisible does.
         _headInfo.name.gameObject.SetActive(_showName);
         _headInfo.name.enabled = _showName;
 
-        _headInfo._lifeBarB.enabled = _showLifeBar;
-        _headInfo._lifeBarF.enabled = _showLifeBar;
+        SetLifeBarVisible(_showLifeBar);
 
 	}
 
@@ -160,6 +158,7 @@ public class HUDHead : MonoBehaviour {
         if (_headInfo == null) {
             return;
         }
+        _headInfo.name.gameObject.SetActive(flag);
         _headInfo.name.enabled = flag;
     }
 
@@ -192,11 +191,6 @@ public class HUDHead : MonoBehaviour {
             _headInfo._lifeBarSlice1.enabled = flag;
             _headInfo._lifeBarSlice2.enabled = flag;
             _headInfo._lifeBarSlice3.enabled = flag;
-        }
-        // Hiding the bar clears HavSlice, so the divider sprites stop following later visibility
-        // changes. A later AddSlices call would then create a second set of dividers.
-        if (HavSlice) {
-            HavSlice = flag;
         }
     }
 

@@ -48,13 +48,14 @@ public class MonsterAsset : ScriptableObject
 	}
 	
 	/// <summary>
-	/// Removes the first value equal to the key's config rather than the value at the key's index.
-	/// If two keys share one config object, the lists can drift out of alignment.
+	/// Removes the key and the value at the key's index together; a missing key changes nothing.
 	/// </summary>
 	public void Remove(int key)
 	{
-		valList.Remove(getMap(key));
-		KeyList.Remove(key);
+		int index = KeyList.IndexOf(key);
+		if (index < 0) return;
+		valList.RemoveAt(index);
+		KeyList.RemoveAt(index);
 	}
 	
 	public void Clear()

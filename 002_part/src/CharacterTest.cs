@@ -48,11 +48,8 @@ public class CharacterTest : MonoBehaviour {
 		}
 		if (Input.GetKey (KeyCode.Alpha1)) {
 				animation.Play(anim[5].name);
-		}
-
-		// Holding 2 overrides movement, but holding 1 alone is overwritten later in the same frame
-		// by the walk or ready crossfade.
-		if (Input.GetKey (KeyCode.Alpha2)) {
+		// Holding 1 or 2 overrides movement.
+		} else if (Input.GetKey (KeyCode.Alpha2)) {
 				animation.Play(anim[6].name);
 		} else if (!button && Input.GetMouseButton (0) && dist > 1.0f) {
 					

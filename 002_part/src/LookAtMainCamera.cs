@@ -24,7 +24,7 @@ public class LookAtMainCamera : MonoBehaviour {
 		
 		if(lockRotationY){
 
-			transform.rotation = Quaternion.Euler(startRotaion.x, transform.eulerAngles.y, startRotaion.z);
+			transform.rotation = Quaternion.Euler(startRotaion.eulerAngles.x, transform.eulerAngles.y, startRotaion.eulerAngles.z);
 			
 		}
 	}
