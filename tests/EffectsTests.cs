@@ -205,6 +205,18 @@ public class EffectsTests : EngineTest
 		e.emit = false;
 		Assert.Same(a, DKArtPool.Instantiate(prefab, Vector3.zero, Quaternion.identity));
 		Assert.True(e.emit);
+
+		// Without DKParticleEx, a playOnAwake system and sound play again on every spawn.
+		var glow = Go("Glow");
+		glow.AddComponent<ParticleSystem>().loop = false;
+		glow.AddComponent<AudioSource>().clip = Sound("hum");
+		GameObject g = DKArtPool.Instantiate(glow, Vector3.zero, Quaternion.identity);
+		Engine.Run(6f);
+		Assert.False(g.GetComponent<ParticleSystem>().isPlaying || g.audio.isPlaying);
+		DKArtPool.Destroy(g, 0f);
+		Engine.Step();
+		Assert.Same(g, DKArtPool.Instantiate(glow, Vector3.zero, Quaternion.identity));
+		Assert.True(g.GetComponent<ParticleSystem>().isPlaying && g.audio.isPlaying);
 	}
 
 	// ---- E3 ----
@@ -464,7 +476,7 @@ public class EffectsTests : EngineTest
 		var fm = monster.AddComponent<FlameMonster_Breath>();
 		fm.point = Go("Jaw", new Vector3(10, 3, 0), monster.transform);
 		fm.mainCamera = cam.gameObject;
-		Engine.Step();
+		Engine.Run(1.1f);   // the dragon's quake ends, so the next one starts again
 		var far = Go("Far", new Vector3(0, 0, 5));
 		monster.SendMessage("PlayEffect", eff);
 		monster.SendMessage("PlayEffect1", far);
@@ -729,6 +741,7 @@ public class EffectsTests : EngineTest
 		Input.Press(KeyCode.Mouse0);
 		Engine.Run(1f);
 		Assert.Equal("run_b", anim.Played.Last());
+		Assert.True(anim["run_b"].time > 0.5f);   // played every frame, the clip runs on
 		Assert.InRange(ch.transform.position.z, 4.5f, 5.1f);
 		Input.Press(KeyCode.Q);
 		Engine.Step();

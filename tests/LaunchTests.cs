@@ -35,7 +35,7 @@ public class LaunchTests : EngineTest
 
 	static string Folder { get { return DKGameLaunch.BUNDLE_REAL_FOLDER(); } }
 	static int Count(string part) { lock (Debug.History) return Debug.History.Count(l => l.Contains(part)); }
-	static GameObject Launch() { Player.Scenes.All["launch"](); return GameObject.Find("DKGameLaunch"); }
+	static GameObject Launch() { Player.Scenes.Load("launch"); return GameObject.Find("DKGameLaunch"); }
 
 	[Fact]
 	public void D1_ReadsTheStringsTableByLanguage()
@@ -113,6 +113,11 @@ public class LaunchTests : EngineTest
 		Assert.Same(flow, DKGameLaunch.GameLaunchInst);
 		Assert.True(Logged("GameFlow: StartGame"));
 		Assert.NotNull(GameObject.Find("DKGameMainEntry"));
+		// The game code loads its first scene behind the loading screen, which then hides.
+		Assert.Equal("launch", Application.loadedLevelName);
+		Assert.True(Engine.RunUntil(() => Logged("GameFlow: loading over"), 30));
+		Assert.False(LoadingCtrl.Instance.IsActive());
+		Assert.False(Logged("Exception"));
 
 		// The next start finds a broken bundle: the code caches go, with the alert.
 		Engine.Reset();
@@ -218,7 +223,7 @@ public class LaunchTests : EngineTest
 		m_Server.Games.FailPackages = 1;
 		try
 		{
-			new GameObject("PCPackageDownload").AddComponent<PCPackageDownload>();
+			Player.Scenes.Load("pcdownload");
 			Assert.True(Engine.RunUntil(() => Enumerable.Range(0, 5).All(i => File.Exists(Path.Combine(streaming, "p" + i + ".tag"))), 60));
 			for (int i = 0; i < 5; i++)
 				Assert.StartsWith("stand-in game data, package " + i, File.ReadAllText(Path.Combine(streaming, GameServers.PackageFile(i))));
@@ -300,7 +305,6 @@ public class LaunchTests : EngineTest
 		Assert.True(Logged("Java activity: showFloatBar"));
 
 		Settings.ScreenWidth = 0;
-		GUI.Drawn.Clear();
 		ClickRow(0);
 		Assert.Empty(GUI.Drawn);
 		Assert.Equal(2, Count("Receive message:"));

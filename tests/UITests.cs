@@ -154,6 +154,11 @@ namespace UITests
 			Assert.Equal(-50f, row(1).transform.localPosition.y, 2);
 			scroll.MoveRelative(new Vector3(0f, -40f, 0f));   // back at the top, 50 still owed
 			Assert.Equal(1, grid.HeadIndex);
+			scroll.Press(true);
+			scroll.Drag(new Vector2(0f, -120f));   // pulled past the top and let go: springs back showing row 0
+			scroll.Press(false);
+			Assert.Equal(0f, view.transform.localPosition.y, 2);
+			Assert.Equal(0, grid.HeadIndex);
 
 			scroll.MoveRelative(30);   // clamped to the last page: 20 - 6 lines
 			Assert.Equal(700f, view.transform.localPosition.y, 2);
@@ -162,6 +167,12 @@ namespace UITests
 			Assert.Equal(1f, bar.value, 3);
 			grid.ItemAddOne();
 			Assert.Equal(13, grid.HeadIndex);
+			scroll.Press(true);
+			scroll.Drag(new Vector2(0f, 120f));   // pulled past the end and let go: the last row stays
+			scroll.Press(false);
+			Assert.Equal(700f, view.transform.localPosition.y, 2);
+			Assert.Equal(20, grid.EndIndex);
+			Assert.Equal(1f, bar.value, 3);
 
 			data.RemoveRange(18, 2);
 			grid.Refresh();

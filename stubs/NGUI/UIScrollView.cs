@@ -88,7 +88,8 @@ public class UIScrollView : MonoBehaviour
 	}
 
 	/// Moves the content back inside the view (or the view inside it, when the content is the larger);
-	/// true if it moved.
+	/// true if it moved. As NGUI's spring does, it moves the transform and the clip offset itself, at once,
+	/// not through MoveRelative (which a list overrides to recycle rows).
 	public virtual bool RestrictWithinBounds(bool instant)
 	{
 		if (mPanel == null) return false;
@@ -101,7 +102,10 @@ public class UIScrollView : MonoBehaviour
 			canMoveHorizontally ? Constrain(b.min.x, b.max.x, viewMin.x, viewMax.x, false) : 0f,
 			canMoveVertically ? Constrain(b.min.y, b.max.y, viewMin.y, viewMax.y, true) : 0f, 0f);
 		if (offset.sqrMagnitude < 1e-6f) return false;
-		MoveRelative(offset);
+		mTrans.localPosition += offset;
+		Vector2 co = mPanel.clipOffset;
+		mPanel.clipOffset = new Vector2(co.x - offset.x, co.y - offset.y);
+		UpdateScrollbars(false);
 		return true;
 	}
 	/// The move that puts the content against the view: its start edge (left, or top when fromTop) on the

@@ -37,7 +37,7 @@ namespace Player
 			var commands = new BlockingCollection<string>();
 			var reader = new Thread(() => { string l; while ((l = Console.ReadLine()) != null) commands.Add(l); commands.Add("quit"); }) { IsBackground = true };
 			reader.Start();
-			Scenes.All[args[0]]();
+			Scenes.Load(args[0]);
 			Engine.Step();
 			Console.WriteLine("scene " + args[0] + " loaded; type 'help' for commands");
 			while (true)

@@ -1,6 +1,7 @@
 // Stand-in for the game's Unity scenes: each builds only the objects the scene would hold.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -13,7 +14,15 @@ namespace Player
 			{ "launch", Launch },
 			{ "main", MainScene },
 			{ "sdktest", () => new GameObject("SDKAndroidTestUI").AddComponent("SDKAndroidTestUI") },
+			{ "pcdownload", () => new GameObject("PCPackageDownload").AddComponent(typeof(PCPackageDownload)) },
 		};
+
+		/// Builds the scene as the loaded level: its name, and its place in All as the build index.
+		public static void Load(string name)
+		{
+			Application.SetLoadedLevel(All.Keys.ToList().IndexOf(name), name);
+			All[name]();
+		}
 
 		/// An NGUI 2D root: "UI Root (2D)/UICamera/Panel".
 		public static GameObject UIRoot(string name)

@@ -73,10 +73,12 @@ namespace UnityEngine
 		{
 			AnimationState s = this[animation];
 			if (s == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
+			// A clip already playing goes on from where it is.
+			bool started = !s.enabled;
 			foreach (AnimationState o in States.Values) o.enabled = false;
-			s.enabled = true; s.time = 0f; s.weight = 1f;
+			s.enabled = true; s.weight = 1f;
+			if (started) { s.time = 0f; Played.Add(animation); }
 			m_Queue.Clear();
-			Played.Add(animation);
 			EnsureTicking();
 			return true;
 		}
@@ -169,7 +171,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// Plays its clip for the clip's length (forever when looping); isPlaying follows the clock.
+	/// Plays its clip for the clip's length (forever when looping), with playOnAwake each time it is enabled; isPlaying follows the clock.
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
@@ -181,7 +183,7 @@ namespace UnityEngine
 		/// Every clip started, in order, for the host and tests.
 		[NonSerialized] public readonly List<string> Played = new List<string>();
 
-		void Awake() { if (playOnAwake && clip != null) Play(); }
+		void OnEnable() { if (playOnAwake && clip != null) Play(); }
 		public void Play() { Play(0UL); }
 		public void Play(ulong delay)
 		{
@@ -198,7 +200,8 @@ namespace UnityEngine
 	}
 	public class AudioListener : Behaviour { public static float volume = 1f; }
 
-	/// Plays (emits from startDelay on, for duration unless looping), stops, and counts its particles alive for startLifetime.
+	/// Plays (emits from startDelay on, for duration unless looping; with playOnAwake each time its object becomes active), stops,
+	/// and counts its particles alive for startLifetime.
 	public class ParticleSystem : Component
 	{
 		public float startDelay, startLifetime = 5f, duration = 5f, emissionRate = 10f, startSpeed = 5f, startSize = 1f, playbackSpeed = 1f;
@@ -208,7 +211,7 @@ namespace UnityEngine
 		[NonSerialized] float m_StartTime = -1f, m_StopTime = -1f;
 		[NonSerialized] bool m_Playing;
 
-		void Awake() { if (playOnAwake) Play(false); }
+		void OnEnable() { if (playOnAwake) Play(false); }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren)
 		{

@@ -124,7 +124,7 @@ namespace UnityEngine
 			if (c.m_Destroyed) return;
 			if (!c.m_Awoken) { c.m_Awoken = true; Call(c, "Awake"); }
 			var b = c as Behaviour;
-			if (b != null && b.m_Enabled && !c.m_EnableCalled && !c.m_Destroyed && c.gameObject.activeInHierarchy) { c.m_EnableCalled = true; Call(c, "OnEnable"); }
+			if ((b == null || b.m_Enabled) && !c.m_EnableCalled && !c.m_Destroyed && c.gameObject.activeInHierarchy) { c.m_EnableCalled = true; Call(c, "OnEnable"); }
 		}
 		static void Sleep(Component c)
 		{
@@ -448,6 +448,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(false);
 			Each(behaviours, "LateUpdate");
+			GUI.BeginFrame();
 			InGUI = true;
 			try { Each(behaviours, "OnGUI"); }
 			finally { InGUI = false; }

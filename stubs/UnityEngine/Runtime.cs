@@ -190,6 +190,8 @@ namespace UnityEngine
 		public static void LoadLevelAdditive(string name) { LoadedLevels.Add(name); Debug.Log("LoadLevelAdditive " + name); }
 		public static void LoadLevelAdditive(int index) { LoadLevelAdditive(index.ToString()); }
 		public static void Quit() { Debug.Log("Application.Quit"); }
+		/// Host: the level it built, by build index and name.
+		public static void SetLoadedLevel(int index, string name) { loadedLevel = index; loadedLevelName = name; }
 		internal static void Reset() { OpenedUrls.Clear(); LoadedLevels.Clear(); loadedLevel = 0; loadedLevelName = "login"; platform = RuntimePlatform.WindowsPlayer; isPlaying = true; }
 	}
 
@@ -255,13 +257,10 @@ namespace UnityEngine
 		internal static Vector2? s_Click;
 		/// What the last OnGUI pass drew: "Button <text> <rect>" and "Label <text>".
 		public static readonly List<string> Drawn = new List<string>();
-		static int s_DrawFrame = -1;
-		internal static void Reset() { PendingClick = null; s_Click = null; s_DrawFrame = -1; Drawn.Clear(); }
-		internal static void Draw(string what)
-		{
-			if (s_DrawFrame != Time.frameCount) { s_DrawFrame = Time.frameCount; Drawn.Clear(); s_Click = PendingClick; PendingClick = null; }
-			Drawn.Add(what);
-		}
+		internal static void Reset() { PendingClick = null; s_Click = null; Drawn.Clear(); }
+		/// Before each frame's OnGUI pass: the list starts empty and the pending click is this pass's.
+		internal static void BeginFrame() { Drawn.Clear(); s_Click = PendingClick; PendingClick = null; }
+		internal static void Draw(string what) { Drawn.Add(what); }
 		public static bool Button(Rect position, string text)
 		{
 			Draw("Button " + text + " " + position);
