@@ -75,7 +75,9 @@ public class UIScrollView : MonoBehaviour
 	}
 
 	/// Moves the content by relative (local units), the clip region the other way, and updates the bars.
-	public virtual void MoveRelative(Vector3 relative)
+	public virtual void MoveRelative(Vector3 relative) { Move(relative); }
+	/// MoveRelative's move itself, which a list's override of MoveRelative doesn't reach.
+	void Move(Vector3 relative)
 	{
 		if (mTrans == null) mTrans = transform;
 		mTrans.localPosition += relative;
@@ -102,10 +104,7 @@ public class UIScrollView : MonoBehaviour
 			canMoveHorizontally ? Constrain(b.min.x, b.max.x, viewMin.x, viewMax.x, false) : 0f,
 			canMoveVertically ? Constrain(b.min.y, b.max.y, viewMin.y, viewMax.y, true) : 0f, 0f);
 		if (offset.sqrMagnitude < 1e-6f) return false;
-		mTrans.localPosition += offset;
-		Vector2 co = mPanel.clipOffset;
-		mPanel.clipOffset = new Vector2(co.x - offset.x, co.y - offset.y);
-		UpdateScrollbars(false);
+		Move(offset);
 		return true;
 	}
 	/// The move that puts the content against the view: its start edge (left, or top when fromTop) on the
