@@ -78,6 +78,16 @@ public class LoginTests : EngineTest
 	List<string> Requests(string part) { return _server.GetRequests().Where(r => r.Contains(part)).ToList(); }
 	List<StatisticsLog> Logs(string path) { return _server.Service.GetStatisticsLogs().Where(l => l.Path == path).ToList(); }
 
+	/// A port on 127.0.0.1 that nothing listens on: a request there fails.
+	static int ClosedPort()
+	{
+		var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
+	}
+
 	void LogIn(string name, string password)
 	{
 		Type(Plain + "accountInput", name);
@@ -352,6 +362,11 @@ public class LoginTests : EngineTest
 		Assert.Equal(new[] { "0", "1" }, logs.Select(l => l.Answer));
 		Assert.StartsWith(first + "*1_", (string)JsonMapper.ToObject(logs[1].Data)["onlineData"]);
 		Assert.False(PlayerPrefs.HasKey("onlineLogStr"));
+
+		// The service can't be reached: the entry is kept as well.
+		Settings.Hosts = Settings.ParseHosts("pcdcs.gamesdk.example=127.0.0.1:" + ClosedPort());
+		Engine.Run(300f);
+		Until(() => PlayerPrefs.HasKey("onlineLogStr"));
 	}
 
 	[Fact]

@@ -349,7 +349,7 @@ namespace velmetra.com
             url = String.Format("{0}?{1}={2}", url, ConfigConst.TimeStampFieldName, PublicDataVo.Instance.time);
             url = String.Format("{0}&{1}={2}", url, ConfigConst.FlagFieldName, Md5Utils.GetMd5Digest(SetPublicDataVoUtils.SetPublicDataVo()));
             JsonData publicData = (JsonData)JsonMapper.ToJson(SetPublicDataVoUtils.SetPublicDataVo());
-            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, publicData);
+            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, EscapeQueryValue(publicData.ToString()));
             url = String.Format("{0}&{1}={2}", url, ConfigConst.PlatFormFieldName, ConfigConst.PlatformPCId);
             if (_isDebug)
                 Debug.Log("登录日志Url = " + url);
@@ -366,7 +366,7 @@ namespace velmetra.com
             url = String.Format("{0}?{1}={2}", url, ConfigConst.TimeStampFieldName, PublicDataVo.Instance.time);
             url = String.Format("{0}&{1}={2}", url, ConfigConst.FlagFieldName, Md5Utils.GetMd5Digest(SetPublicDataVoUtils.SetPublicDataVo()));
             JsonData publicData = (JsonData)JsonMapper.ToJson(SetPublicDataVoUtils.SetPublicDataVo());
-            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, publicData);
+            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, EscapeQueryValue(publicData.ToString()));
             url = String.Format("{0}&{1}={2}", url, ConfigConst.PlatFormFieldName, ConfigConst.PlatformPCId);
             if (_isDebug)
                 Debug.Log("打开游戏日志Url = " + url);
@@ -383,7 +383,7 @@ namespace velmetra.com
             url = String.Format("{0}?{1}={2}", url, ConfigConst.TimeStampFieldName, PublicDataVo.Instance.time);
             url = String.Format("{0}&{1}={2}", url, ConfigConst.FlagFieldName, Md5Utils.GetMd5Digest(SetPublicDataVoUtils.SetPublicDataVo()));
             JsonData publicData = (JsonData)JsonMapper.ToJson(SetPublicDataVoUtils.SetPublicDataVo());
-            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, publicData);
+            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, EscapeQueryValue(publicData.ToString()));
             url = String.Format("{0}&{1}={2}", url, ConfigConst.PlatFormFieldName, ConfigConst.PlatformPCId);
             if (_isDebug)
                 Debug.Log("打开登录界面日志Url = " + url);
@@ -407,7 +407,7 @@ namespace velmetra.com
             url = String.Format("{0}&{1}={2}", url, ConfigConst.GameIDFieldName, gameId);
             url = String.Format("{0}&{1}={2}", url, ConfigConst.ServerIdFieldName, serverId);
             JsonData publicData = (JsonData)JsonMapper.ToJson(SetPublicDataVoUtils.SetPublicDataVo());
-            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, publicData);
+            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, EscapeQueryValue(publicData.ToString()));
             url = String.Format("{0}&{1}={2}", url, ConfigConst.PlatFormFieldName, ConfigConst.PlatformPCId);
             if (_isDebug)
                 Debug.Log("选服日志Url = " + url);
@@ -426,10 +426,10 @@ namespace velmetra.com
             PublicDataVo.Instance.roleName = roleName;
             PublicDataVo.Instance.roleLevel = roleLevel;
             url = String.Format("{0}&{1}={2}", url, ConfigConst.FlagFieldName, Md5Utils.GetMd5Digest(SetPublicDataVoUtils.SetPublicDataVo()));
-            url = String.Format("{0}&{1}={2}", url, ConfigConst.RoleNameFieldName, roleName);
+            url = String.Format("{0}&{1}={2}", url, ConfigConst.RoleNameFieldName, EscapeQueryValue(roleName));
             url = String.Format("{0}&{1}={2}", url, ConfigConst.RoleLevelFieldName, roleLevel);
             JsonData publicData = (JsonData)JsonMapper.ToJson(SetPublicDataVoUtils.SetPublicDataVo());
-            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, publicData);
+            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, EscapeQueryValue(publicData.ToString()));
             url = String.Format("{0}&{1}={2}", url, ConfigConst.PlatFormFieldName, ConfigConst.PlatformPCId);
             if (_isDebug)
                 Debug.Log("创角日志Url = " + url);
@@ -449,7 +449,7 @@ namespace velmetra.com
             url = String.Format("{0}&{1}={2}", url, ConfigConst.FlagFieldName, Md5Utils.GetMd5Digest(SetPublicDataVoUtils.SetPublicDataVo()));
             url = String.Format("{0}&{1}={2}", url, ConfigConst.RoleLevelFieldName, roleLevel);
             JsonData publicData = (JsonData)JsonMapper.ToJson(SetPublicDataVoUtils.SetPublicDataVo());
-            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, publicData);
+            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, EscapeQueryValue(publicData.ToString()));
             url = String.Format("{0}&{1}={2}", url, ConfigConst.PlatFormFieldName, ConfigConst.PlatformPCId);
             if (_isDebug)
                 Debug.Log("角色等级日志Url = " + url);
@@ -467,7 +467,7 @@ namespace velmetra.com
             url = String.Format("{0}&{1}={2}", url, ConfigConst.FlagFieldName, Md5Utils.GetMd5Digest(SetPublicDataVoUtils.SetPublicDataVo()));
             url = String.Format("{0}&{1}={2}", url, ConfigConst.OnlineStateFieldName, "1");
             JsonData publicData = (JsonData)JsonMapper.ToJson(SetPublicDataVoUtils.SetPublicDataVo());
-            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, publicData);
+            url = String.Format("{0}&{1}={2}", url, ConfigConst.DataFieldName, EscapeQueryValue(publicData.ToString()));
             url = String.Format("{0}&{1}={2}", url, ConfigConst.PlatFormFieldName, ConfigConst.PlatformPCId);
             if (_isDebug)
                 Debug.Log("在线日志Url = " + url);
@@ -487,11 +487,13 @@ namespace velmetra.com
             if (www.error != null)
             {
                 Debug.Log("error is :" + www.error);
+                callBack(null);
             }
             else
             {
                 callBack(www.text);
             }
+            www.Dispose();
         }
         /// <summary>
         /// 更新验证码GET
@@ -513,6 +515,7 @@ namespace velmetra.com
                     callBack(www.texture);
                 }
             }
+            www.Dispose();
         }
 
         IEnumerator BarCodeGet(string url, BarCodeCompletedCallback callBack)
@@ -538,6 +541,7 @@ namespace velmetra.com
                 if (www.texture != null)
                     callBack(www.texture, quath);
             }
+            www.Dispose();
         }
     }
 }

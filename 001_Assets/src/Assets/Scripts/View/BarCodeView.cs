@@ -167,6 +167,11 @@ namespace Assets.Scripts.View
         /// <param name="text"></param>
         private void PollingCompleteCallback(string text)
         {
+            //请求失败时为null，等下次轮询
+            if (text == null)
+            {
+                return;
+            }
             JsonData jsonData = JsonMapper.ToObject(text);
             string code = jsonData["code"].ToString();
 
