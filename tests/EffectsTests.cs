@@ -360,8 +360,10 @@ public class EffectsTests : EngineTest
 		DKPlaySound.PlayListSoundOnWhere(5, new Vector3(0, 0, 9));
 		Transform where = root.transform.Find("audio_source");
 		Near(new Vector3(0, 0, 9), where.position);
-		Assert.True(where.GetChild(0).audio.isPlaying);
-		Assert.Equal("s5", where.GetChild(0).audio.clip.name);
+		Assert.True(where.audio.isPlaying);
+		Assert.Equal("s5", where.audio.clip.name);
+		Engine.Run(1.6f);   // gone 0.5 s after its 1 s clip
+		Assert.Null(root.transform.Find("audio_source"));
 	}
 
 	// ---- E5 ----
@@ -652,7 +654,7 @@ public class EffectsTests : EngineTest
 		Assert.Equal(new[] { "fall" }, mastAnim.Played);
 		Transform where = root.transform.Find("audio_source");
 		Near(new Vector3(0, 0, 7), where.position);
-		Assert.Equal("s12", where.GetChild(0).audio.clip.name);
+		Assert.Equal("s12", where.audio.clip.name);
 
 		Engine.Run(1.1f);
 		Assert.Equal(new[] { "rise", "idle2" }, copies[0].animation.Played);

@@ -91,6 +91,16 @@ public class LaunchTests : EngineTest
 	[Fact]
 	public void D3_VersionServerErrorAlerts()
 	{
+		// A failed bundle download: one alert, and the bundle is asked for again 3 s later.
+		m_Server.Games.FailBundles = 1;
+		Launch();
+		Assert.True(Engine.RunUntil(() => Count("Java activity: NoNetAlert 网络错误: 无法获取版本信息") == 1, 30));
+		Assert.Equal(1, m_Server.GetRequests().Count(r => r.EndsWith("/common.assetbundle")));
+		Assert.True(Engine.RunUntil(() => File.Exists(Folder + "dkversion.txt"), 30));
+		Assert.Equal(8, m_Server.GetRequests().Count(r => r.EndsWith(".assetbundle")));
+		Assert.Equal(1, Count("NoNetAlert"));
+
+		Engine.Reset();
 		m_Server.Stop();
 		Launch();
 		Engine.Step();
@@ -206,6 +216,8 @@ public class LaunchTests : EngineTest
 		Assert.Equal("GameMainCamera", Camera.main.name);
 		Assert.NotNull(Camera.main.GetComponent<DKGameMainCamera>());
 		Assert.NotNull(GameObject.Find("/" + DKDefineConstant.GameName));
+		// The main loop object is kept across scene loads, as the entry is.
+		Assert.True((bool)typeof(GameObject).GetField("m_DontDestroy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(DKGameMainLoop.m_GameMainLoop));
 
 		Assert.Null(DKGameMainLoop.LoadAndInstantiateGameObject("Common/NoSuchPrefab"));
 		Assert.True(Logged("[Warning]  LoadAndInstantiateGameObject: Cant find Common/NoSuchPrefab in Resources folder."));

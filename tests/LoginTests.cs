@@ -203,6 +203,12 @@ public class LoginTests : EngineTest
 		Assert.False(Shown("LoginView"));
 		Assert.Contains("autoStr=" + (string)carl["autoStr"] + "&returnType=json", Requests("/service/user/auto_login/").Single());
 		Assert.NotEqual(firstToken, UserData.accessToken);
+
+		// A saved autoStr the service no longer knows: the login screen shows.
+		PlayerPrefs.SetString("autoStr", "expired");
+		Restart();
+		Until(() => Shown("LoginView"));
+		Assert.False(Shown("OperationView"));
 	}
 
 	[Fact]
@@ -235,7 +241,7 @@ public class LoginTests : EngineTest
 	public void L6_RegisterWithATakenNameThenTheCaptchaRow()
 	{
 		Account("taken1", "secret1");
-		_server.Service.CaptchaAfterFailures = 1;
+		_server.Service.CaptchaAfterFailures = 2;
 		LoadScene();
 		Click("LoginView/registerButton");
 		Assert.True(Shown("RegisterView"));
@@ -247,6 +253,11 @@ public class LoginTests : EngineTest
 		Assert.False(Shown("RegisterView"));
 		Assert.True(Shown("LoginView"));
 		Click("LoginView/registerButton");
+		Type("RegisterView/InputArea/passwordInput", "secret1");
+		Click("RegisterView/RegisterButton");   // no name: sent empty, not as the label's hint
+		Until(() => Tips != null);
+		Assert.Equal("缺少请求参数", Tips);
+		Click("TipsView/closeButton");
 		Type("RegisterView/InputArea/nameInput", "taken1");
 		Type("RegisterView/InputArea/passwordInput", "secret1");
 		Assert.Equal("*******", Get<UILabel>("RegisterView/InputArea/passwordInput/label").text);
@@ -310,9 +321,16 @@ public class LoginTests : EngineTest
 		Click("2dBarCodeView/imgMask");
 		Assert.False(Shown("2dBarCodeView/imgMask"));
 		Until(() => Requests("act=qrcreate").Count == 3);
+		NextPolledQauth();
 		Click("2dBarCodeView/BackButton");
 		Assert.False(Shown("2dBarCodeView"));
 		Assert.True(Shown("LoginView"));
+
+		// The service can't be reached: the spinner goes and the refresh mask offers another try.
+		Settings.Hosts = Settings.ParseHosts("api.gamesdk.example=127.0.0.1:" + ClosedPort());
+		Click(Plain + "qrLoginButton");
+		Until(() => Shown("2dBarCodeView/imgMask"));
+		Assert.False(Shown("LoadingView"));
 	}
 
 	[Fact]

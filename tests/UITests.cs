@@ -180,6 +180,9 @@ namespace UITests
 			grid.ItemMinusOne();
 			Assert.Equal(12, grid.HeadIndex);
 			Assert.Equal(row(13).transform.localPosition.y + 50f, row(12).transform.localPosition.y, 2);
+
+			scroll.MoveRelative(2);   // from the scrolled view: line 2 at the top
+			Assert.Equal(100f, view.transform.localPosition.y, 2);
 		}
 	}
 
@@ -295,10 +298,10 @@ namespace UITests
 			Ui.Near(0f, 0f, g.uvs[1]);
 			Assert.Equal(0.15f, g.uvs[0].x, 3);
 
-			page.shadow = true;   // two 40 wide strips meeting on the fold, u 0.5 along it
+			page.shadow = true;   // two strips meeting on the fold, u 0.5 along it, 30 wide as the fold is 30 in
 			Engine.Step();
 			Assert.Equal(8, g.verts.size);
-			Ui.Verts(g, 0, 70, -50, 30, -50, 30, 50, 70, 50, 70, -50, 70, 50, 110, 50, 110, -50);
+			Ui.Verts(g, 0, 70, -50, 40, -50, 40, 50, 70, 50, 70, -50, 70, 50, 100, 50, 100, -50);
 			Ui.Near(0.5f, 0f, g.uvs[0]);
 			Ui.Near(1f, 1f, g.uvs[6]);
 		}
@@ -422,12 +425,13 @@ namespace UITests
 			vm.HandleOnPress(x);
 			slot.SendMessage("OnPress", true);
 			slot.SendMessage("OnDrag", new Vector2(5f, 0f));
+			Assert.False(slot.GetComponent<Collider>().enabled);   // not hit while dragged
 			UICamera.hoveredObject = target;
 			slot.SendMessage("OnPress", false);
 			UICamera.hoveredObject = null;
 			Engine.Step();
 			Assert.Equal(new[] { "change sound False", "click ok", "submit name", "change sound True", "press x", "start slot", "drop slot on target" }, rec.Log);
-			Assert.Null(slot.GetComponent<Collider>());   // not hit while dragged
+			Assert.True(slot.GetComponent<Collider>().enabled);   // and hit again once dropped
 		}
 	}
 

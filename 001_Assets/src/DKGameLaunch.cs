@@ -291,6 +291,7 @@ public class DKGameLaunch : MonoBehaviour
 	}
 	float totalPro = 0;
 	bool isCleared = false;
+	bool isBundleAlerted = false;
 	float loadNum = 5f;
 	public IEnumerator UpdateData()
 	{
@@ -337,6 +338,13 @@ public class DKGameLaunch : MonoBehaviour
 		if(www.error != null)
 		{
 			Debug.LogWarning(" UpdateBundlesFromServer: update " + bundName + " from " + url + " has error: " + www.error);
+			//提示一次网络错误，3秒后再重新下载
+			if(!isBundleAlerted)
+			{
+				SDKAndroid.Instance.NoNetAlert(Read("100697") , Read("100698"));
+				isBundleAlerted = true;
+			}
+			yield return new WaitForSeconds(3f);
 			StartCoroutine(UpdateBundlesFromServer(bundName, true));
 			yield break;
 		}

@@ -31,11 +31,11 @@ public class DKGameMainLoop : DKMonoBehaviour
     public static GameObject m_GameMainLoop = null;
     void Awake()
     {
-        // Only this object survives scene loads; the object created on the next line is not marked
-        // the same way.
+        // This object and the main loop object created below both survive scene loads.
         DontDestroyOnLoad(gameObject);
         //创建游戏主循环对象
         m_GameMainLoop = new GameObject(DKDefineConstant.GameName);
+        DontDestroyOnLoad(m_GameMainLoop);
         m_GameMainLoop.AddDKComponent("GameMainLoop");
     }
     // Use this for initialization

@@ -313,7 +313,7 @@ public class DKPlaySound : MonoBehaviour
 
     /// <summary>
     /// Creates a throwaway object at pos, so the sound plays in world space and is not tied to any
-    /// caller.
+    /// caller; the object is destroyed 0.5 s after the clip ends.
     /// </summary>
     public static void PlayListSoundOnWhere(int id,Vector3 pos) {
         GameObject go = new GameObject("audio_source");
@@ -323,7 +323,7 @@ public class DKPlaySound : MonoBehaviour
             go.transform.parent = DKGameCallbackFunc.GetAudioRoot();
         }
         DKPlaySound ps = go.AddDKComponent("DKPlaySound") as DKPlaySound;
-        ps.PlayListSoundEx(id);
+        ps.PlayListSoundEx(id, true);
 
     }
 }

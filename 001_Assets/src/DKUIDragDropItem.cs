@@ -11,8 +11,8 @@ using UnityEngine;
             Fire = 1,
         }
         /// <summary>
-        /// The DKViewModel is told before NGUI starts the drag, and the collider is removed after,
-        /// so this item does not catch raycasts while it is dragged.
+        /// The DKViewModel is told before NGUI starts the drag, and the collider is disabled after,
+        /// so this item does not catch raycasts while it is dragged; NGUI enables it on release.
         /// </summary>
         protected override void OnDragDropStart() 
         {
@@ -28,7 +28,7 @@ using UnityEngine;
             }
             base.OnDragDropStart();
 
-            Destroy(collider);
+            collider.enabled = false;
         }
         /// <summary>
         /// The search starts from the item's parent at release time, which may differ from the

@@ -12,7 +12,7 @@ using UnityEngine;
 		public string AffixCls;
 		/// <summary>
 		/// With no Container set, uses the nearest DKViewModel up the parent chain; with none
-		/// found, line 410 throws for any non-empty key.
+		/// found, the key is not registered.
 		/// </summary>
 		void Awake()
 		{
@@ -25,7 +25,7 @@ using UnityEngine;
 				}
 			}
             // The first object registered under a key keeps it, and later duplicates are ignored.
-            if (!string.IsNullOrEmpty(RegisterKey) && !Container.RegisterGameObjDict.ContainsKey(RegisterKey)) { Container[RegisterKey] = gameObject; }
+            if (!string.IsNullOrEmpty(RegisterKey) && Container != null && !Container.RegisterGameObjDict.ContainsKey(RegisterKey)) { Container[RegisterKey] = gameObject; }
             if (!string.IsNullOrEmpty(AffixCls)) { 
                 gameObject.AddUIDataContextScript(AffixCls);
             }

@@ -23,7 +23,7 @@ public class StartLoadingProBar : MonoBehaviour
         if (_lsBar != null)
             _lsBar.value = Mathf.Min(0.9999f, process);
         if (_lsMsgLabel != null)
-            _lsMsgLabel.text = string.Format(DKGameLaunch.Read("100040") + " {0:F2}%", _lsBar.value * 100);
+            _lsMsgLabel.text = string.Format(DKGameLaunch.Read("100040") + " {0:F2}%", Mathf.Min(0.9999f, process) * 100);
     }
     private void Update()
     {

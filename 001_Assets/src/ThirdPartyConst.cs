@@ -7,7 +7,7 @@ public class ThirdPartyConst
     /// <summary>
     /// 第三方请求URL接口。
     /// </summary>
-    public const string ThirdPartyLoginUrl = "http://api.partner-login.example/oauth2/extlogin?login_type=";
+    public const string ThirdPartyLoginUrl = "https://api.partner-login.example/oauth2/extlogin?login_type=";
 
     /// <summary>
     /// 第三方登录类型

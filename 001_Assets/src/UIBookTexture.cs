@@ -65,6 +65,7 @@ public class UIBookTexture : UIWidget
 				// rebuild.
 				if (mMat == null)
 				{
+					RemoveFromPanel();
 					mPMA = -1;
 					MarkAsChanged();
 				}
@@ -166,8 +167,10 @@ public class UIBookTexture : UIWidget
                 float moveAmountPercent = Mathf.Clamp01(moveAmount / curvRadius);
                 float amountToOriginalPosPercent = Mathf.Clamp01(amountToOriginalPos / curvRadius);
 
-                float radiusX1 = curvRadius;
-                float radiusX2 = curvRadius;
+                // As in the corner case, a strip shrinks when the fold is closer than its width to
+                // the edge it crosses, so it never reaches past the page.
+                float radiusX1 = moveAmountPercent * curvRadius;
+                float radiusX2 = amountToOriginalPosPercent * curvRadius;
 
                 // Reflecting the edge segment across the fold line gives the offset to where the
                 // strip's far edge lands on the turned-over flap. The same construction for the

@@ -92,7 +92,9 @@ public class UIScrollList : UIScrollView
             float targetLine = index > lineCount - visibleLines ? lineCount - visibleLines : index;
             offset = new Vector3(targetLine * listGrid.cellWidth, 0f);
         }
-        MoveRelative(offset);
+        // offset is the target's distance from the top; the panel's clip offset holds how far the
+        // view has already moved, so only the difference is moved.
+        MoveRelative(offset + new Vector3(mPanel.clipOffset.x, mPanel.clipOffset.y, 0f));
     }
 
     protected virtual void CheckMove(Vector3 relative)

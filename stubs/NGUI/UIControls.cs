@@ -251,9 +251,9 @@ public class UIEventListener : MonoBehaviour
 	}
 }
 
-/// Something to drag: pressed then dragged, it starts (OnDragDropStart), follows the drag
-/// (OnDragDropMove) and, on release, is dropped on UICamera.hoveredObject (OnDragDropRelease), going back
-/// under the parent it had (a UIGrid there lays it out again).
+/// Something to drag: pressed then dragged, it starts (OnDragDropStart, its collider off), follows the drag
+/// (OnDragDropMove) and, on release, is dropped on UICamera.hoveredObject (OnDragDropRelease, its collider
+/// on again), going back under the parent it had (a UIGrid there lays it out again).
 public class UIDragDropItem : MonoBehaviour
 {
 	[NonSerialized] protected Transform mTrans;
@@ -289,6 +289,7 @@ public class UIDragDropItem : MonoBehaviour
 	{
 		if (mTrans == null) mTrans = transform;
 		mParent = mTrans.parent;
+		if (collider != null) collider.enabled = false;
 	}
 	protected virtual void OnDragDropMove(Vector3 delta)
 	{
@@ -298,6 +299,7 @@ public class UIDragDropItem : MonoBehaviour
 	protected virtual void OnDragDropRelease(GameObject surface)
 	{
 		if (mTrans == null) mTrans = transform;
+		if (collider != null) collider.enabled = true;
 		if (mParent != null && mTrans.parent != mParent) mTrans.SetParent(mParent, true);
 		UIGrid grid = mTrans.parent != null ? mTrans.parent.GetComponent<UIGrid>() : null;
 		if (grid != null) grid.Reposition();

@@ -22,6 +22,9 @@ namespace Servers
 		/// <summary>The next this many package downloads answer 500, as a failed download.</summary>
 		public int FailPackages;
 
+		/// <summary>The next this many code bundle downloads answer 500, as a failed download.</summary>
+		public int FailBundles;
+
 		private readonly byte[][] _packages = new byte[5][];
 
 		public GameServers()
@@ -61,6 +64,14 @@ namespace Servers
 			if (path.StartsWith(AssemblyPath) && path.EndsWith(".assetbundle"))
 			{
 				string name = path.Substring(AssemblyPath.Length, path.Length - AssemblyPath.Length - ".assetbundle".Length);
+				lock (this)
+				{
+					if (FailBundles > 0)
+					{
+						FailBundles--;
+						return StandInResponse.Text("stand-in: this download fails", 500);
+					}
+				}
 				return Array.IndexOf(Bundles, name) < 0 ? StandInResponse.Text("no bundle " + name, 404) : Bundle(name);
 			}
 			if (!path.StartsWith(PackagePath))

@@ -525,6 +525,7 @@ namespace velmetra.com
             if (www.error != null)
             {
                 Debug.Log("error is :" + www.error);
+                callBack(null, null);
             }
             else
             {

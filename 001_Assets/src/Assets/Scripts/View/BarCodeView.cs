@@ -153,9 +153,14 @@ namespace Assets.Scripts.View
 				
 				_qauth = qauth;
 				_lastTime = Time.time;
+				_isGetPollingResult = false;
 				//执行轮询
 				InvokeRepeating("PollingVerify", 0, 3f);
 				
+			} else {
+				//创建失败，关闭loading并显示刷新按钮以便重试
+				LoadingView.Instanse.close();
+				_refreshTipsButton.gameObject.SetActive(true);
 			}
 
         }

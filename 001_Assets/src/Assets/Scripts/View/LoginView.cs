@@ -107,8 +107,8 @@ namespace Assets.Scripts.View
         public void ShowPanelAuto()
         {
             // Auto login needs both a saved autoStr and the checkbox preference. The panel stays
-            // hidden while the request is in flight. LoginSucessImpl shows it again only if nobody
-            // handles OnLoginSuccess.
+            // hidden while the request is in flight. AutoCallback shows it again when the auto login
+            // fails, and LoginSucessImpl only if nobody handles OnLoginSuccess.
             string str = PlayerPrefs.GetString("autoStr");
             if (!string.IsNullOrEmpty(str) && PlayerPrefs.GetInt("isAutoLogin") != 0)
             {
@@ -432,7 +432,13 @@ namespace Assets.Scripts.View
         {
             Debug.Log("自动登录...");
             JsonData json;
-            json = JsonMapper.ToObject(text);
+            json = text != null ? JsonMapper.ToObject(text) : null;
+            // An expired autoStr or a failed request shows the panel, so the player signs in by hand.
+            if (json == null || int.Parse(json["code"] + string.Empty) != ConfigConst.CorrectCode)
+            {
+                gameObject.SetActive(true);
+                return;
+            }
             LoginSucessImpl(json);
         }
 

@@ -172,15 +172,15 @@ namespace Assets.Scripts.View
 		
 		private void OnRegisterButtonClick(GameObject go)
 		{
-			// The password is read from the input's value rather than its label, since the label
-			// may show masked characters. The captcha ID is the one from the last
-			// NeedVerifyCodeNum reply.
+			// Name, password and captcha are read from the inputs' values rather than their labels,
+			// since a label may show the gray hint or masked characters. The captcha ID is the one
+			// from the last NeedVerifyCodeNum reply.
 			LoginDataVo userLoginVo = new LoginDataVo ()
 			{
-				UserNameValue = _nameInputLabel.text,
+				UserNameValue = _nameInput.value,
 				PasswordValue = _passwordInput.value,
 				CaptchaId = _captchaId,
-				VerifyCode = _verifyCodeInputLabel.text
+				VerifyCode = _verifyInputObject.GetComponent<UIInput> ().value
 			};
 			Velmetra.Instance.Register (userLoginVo, LoginCompleteCallback);
 		}
