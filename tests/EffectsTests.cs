@@ -814,7 +814,7 @@ public class EffectsTests : EngineTest
 	{
 		var k = Go("Khelben");
 		k.AddComponent<CharacterController>();
-		Animation anim = Anim(k, Clip("skill_5", 0.5f), Clip("ready_attack_1", 1f, WrapMode.Loop), Clip("ready_attack_2", 1f, WrapMode.Loop), Clip("run_2", 1f, WrapMode.Loop));
+		Animation anim = Anim(k, Clip("skill_5", 0.5f), Clip("skill_8", 0.5f), Clip("ready_attack_1", 1f, WrapMode.Loop), Clip("ready_attack_2", 1f, WrapMode.Loop), Clip("run_2", 1f, WrapMode.Loop));
 		var root = Go("Root", Vector3.zero, k.transform);
 		var weapon = Go("Weapon");
 		var ks = k.AddComponent<KhelbenSkillTest>();
@@ -850,6 +850,8 @@ public class EffectsTests : EngineTest
 		Assert.Equal(new Vector3(0.75f, 0.75f, 0.7f), weapon.transform.localScale);
 		Engine.Step();
 		Assert.Contains(GUI.Drawn, d => d.StartsWith("Button 冲锋\n skill_1"));
+		Click(x, row * 3 + 5);
+		Assert.True(anim.IsPlaying("skill_8"));
 	}
 
 	[Fact]

@@ -217,6 +217,7 @@ public class KhelbenSkillTest: MonoBehaviour  {
 			if( GUI.Button(new Rect(buttonWL,screenHight*3,buttonWidth,buttonHight), "圣光术\n skill_8"))
 			{
 				LocationA = root.position;
+				animation.Play("skill_8");
 			}
 
 			if( GUI.Button(new Rect(buttonWL,screenHight*4,buttonWidth,buttonHight), "飞盾\n skill_9"))

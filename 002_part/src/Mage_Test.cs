@@ -74,8 +74,8 @@ public class Mage_Test : MonoBehaviour {
 				dist = Vector3.Distance (mouseObj.position, transform.position);
 				if (move) {
 						// The right 1/13 of the screen is excluded from movement clicks, even
-						// though this class draws no buttons there.
-						if (Input.mousePosition.x < buttonWidth * 12) {
+						// though this class draws no buttons there; a release anywhere stops the run.
+						if (Input.mousePosition.x < buttonWidth * 12 || !Input.GetMouseButton (0)) {
 								if (Input.GetMouseButton (0) && dist > 1.0f) {
 				
 										transform.LookAt (mouseObj, Vector3.up);
