@@ -173,11 +173,11 @@ public class VoiceCodecTests : EngineTest
 public class UtilsTests : EngineTest
 {
 	[Fact]
-	public void ErrorUtilsKnowsTheServiceCodesOnly()
+	public void ErrorUtilsGivesTheServiceCodesTextOrTheGeneralOne()
 	{
 		Assert.Equal("帐号名或密码错误", Assets.Scripts.Utils.ErrorUtils.ShowErrorString(3015));
 		Assert.Equal("请输入验证码", Assets.Scripts.Utils.ErrorUtils.ShowErrorString(3001));
-		Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => Assets.Scripts.Utils.ErrorUtils.ShowErrorString(1234));
+		Assert.Equal("出错了~>_<~", Assets.Scripts.Utils.ErrorUtils.ShowErrorString(1234));
 	}
 
 	[Fact]

@@ -83,10 +83,12 @@ public class DKParticleEx : MonoBehaviour
 		yield return null;
 		yield return new WaitForEndOfFrame();
 
-		while(emitter.particleCount>0)
+		while(emitter!=null && emitter.particleCount>0)
 		{
 			yield return null;
 		}
+		// A destroyed effect has nothing left to stop.
+		if (emitter == null) yield break;
 
 		emitter.emit = false;
 
@@ -122,6 +124,11 @@ public class DKParticleEx : MonoBehaviour
 			}
 
 			yield return null;
+		}
+
+		// The effect ended on its own while still active.
+		for (int i=0; i<anims.Length; i++) {
+			if (anims[i] != null) anims[i].cullingType = AnimationCullingType.BasedOnRenderers;
 		}
 	}
 

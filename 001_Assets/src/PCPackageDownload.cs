@@ -103,5 +103,6 @@ public class PCPackageDownload : MonoBehaviour
 		p.StartInfo.Arguments = "\"" + file + "\" \"" + Application.streamingAssetsPath + "\" \"" + tagFile + "\"";
 		p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 		p.Start ();
+		p.Dispose ();
 	}
 }

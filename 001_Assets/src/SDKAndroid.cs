@@ -274,6 +274,7 @@ public class SDKAndroid{
 		// argument.
 		AndroidJavaClass tools = new AndroidJavaClass("com.phonetools.PhoneTools");
 		string ret = tools.CallStatic<string>("getNetWorkType",mAndroidPlugin);
+		tools.Dispose();
 		Debug.Log("GetNetMode: " + ret);
 		// The result is lower-cased, so callers should compare against lower-case network names.
 		return ret.ToLower();

@@ -35,7 +35,9 @@ namespace Assets.Scripts.Utils
             errorDic.Add(3917, "该帐号已被绑定");
             errorDic.Add(3999, "出错了~>_<~");
 
-            return errorDic[code];
+            // A code missing from the table shows the general error text.
+            string str;
+            return errorDic.TryGetValue(code, out str) ? str : errorDic[3999];
         }
     }
 }

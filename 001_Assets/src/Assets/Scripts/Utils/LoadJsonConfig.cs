@@ -39,7 +39,9 @@ namespace Assets.Scripts.Utils
             else if (www.error != null)
             {
                 Debug.LogError("Load config err:" + www.error);
+                GameObject.Destroy(go);
             }
+            www.Dispose();
         }
 
         //加载

@@ -495,6 +495,12 @@ namespace Assets.Scripts.View
 
             WWW www = new WWW(url);
             yield return www;
+            // A failed download caches nothing and leaves the placeholder.
+            if (www.error != null)
+            {
+                www.Dispose();
+                yield break;
+            }
 
             Texture2D image = www.texture;
             byte[] pngData = image.EncodeToPNG();
@@ -502,6 +508,7 @@ namespace Assets.Scripts.View
             // from disk.
             File.WriteAllBytes((_path + url.GetHashCode()), pngData);
             texture.mainTexture = image;
+            www.Dispose();
         }
         IEnumerator LoadLocalImage(string url, UITexture texture)
         {
@@ -510,6 +517,7 @@ namespace Assets.Scripts.View
             yield return www;
 
             texture.mainTexture = www.texture;
+            www.Dispose();
         }
     }
 }

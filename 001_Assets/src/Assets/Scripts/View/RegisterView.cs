@@ -320,12 +320,19 @@ namespace Assets.Scripts.View
 		{
 			WWW www = new WWW (url);
 			yield return www;
+			// A failed download caches nothing and leaves the placeholder.
+			if (www.error != null)
+			{
+				www.Dispose ();
+				yield break;
+			}
 			Texture2D image = www.texture;
 			byte[] pngData = image.EncodeToPNG ();
 			// The image is cached under the URL's hash, so the next request for the same URL loads
 			// it from disk.
 			File.WriteAllBytes (_path + url.GetHashCode (), pngData);
 			texture.mainTexture = image;
+			www.Dispose ();
 		}
 		
 		private IEnumerator LoadLocalImage(string url, UITexture texture)
@@ -334,6 +341,7 @@ namespace Assets.Scripts.View
 			WWW www = new WWW (filepath);
 			yield return www;
 			texture.mainTexture = www.texture;
+			www.Dispose ();
 		}	
 		
 		//UI上的监听事件
