@@ -26,7 +26,7 @@ namespace Assets.Scripts.Utils
         //加载assetbudle文件
         private static IEnumerator LoadAssetBudle(CallBackFunc callBack, GameObject go)
         {
-            WWW www = new WWW("file://" + Application.dataPath + "/StreamingAssets/config.bytes");
+            WWW www = new WWW("file://" + Application.streamingAssetsPath + "/config.bytes");
             yield return www;
             if (www.isDone && www.error == null)
             {
